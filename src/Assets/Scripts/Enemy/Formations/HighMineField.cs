@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class HighMineField : Formation {
+    public float bordersOffset;
+    public float mineDistance;
+
+    void Awake () {
+        for (int i = 0; i < formationSize; i ++) {
+            GameObject child = (GameObject)Object.Instantiate (objectToLoad);
+            child.transform.parent = transform;
+        }
+        SetUpFormation ();
+    }
+    
+    void OnEnable () {
+        if (GameObjectPools.DoneLoading) {
+            CheckForSwarm ();
+
+            float topEdge = SideScrollerController.topEdge;
+            Transform fish = transform.GetChild (0);
+            fish.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z);
+            fish = transform.GetChild (1);
+            fish.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z + mineDistance);
+            fish = transform.GetChild (2);
+            fish.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z + mineDistance * 2);
+            EnableChildrenCheck ();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+
+// decrease dodge cooldown
+public class DodgeKing : UsableItem
+{
+	public override void UseItem ()
+	{
+		PlayerManager.Upgrades.HalveDodgeCooldownDivisor();
+	}
+}

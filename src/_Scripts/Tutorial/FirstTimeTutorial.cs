@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FirstTimeTutorial : MonoBehaviour {
+
+	public UISprite goUpSprite;
+	public UISprite torpedoSprite;
+}
