@@ -1,0 +1,23 @@
+using UnityEngine;
+
+//	The first level: the logo fades in and out, and the beta gate checks its date
+public static class SplashLevel
+{
+	public static void Build ()
+	{
+		GUITexture logo = Make.Object("Logo", null).AddComponent<GUITexture>();
+		logo.color = new Color(0.5f, 0.5f, 0.5f, 0f);
+		
+		SplashScreen splash = Make.Object("SplashScreen", null).AddComponent<SplashScreen>();
+		splash.logo = logo;
+		splash.timeBeforeFade = 0.5f;
+		splash.fadeDuration = 1f;
+		splash.splashScreenDuration = 2f;
+		splash.levelToLoad = "Start Menu Paid";
+		
+		//	The beta has ended: a start always goes to "betaClosed"
+		BetaMenager betaMenager = Make.Object("BetaMenager", null).AddComponent<BetaMenager>();
+		betaMenager.beta = true;
+		betaMenager.setExpireDate = "01012013";
+	}
+}

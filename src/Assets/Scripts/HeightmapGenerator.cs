@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//	The ocean floor's terrain; PropManager lays the floor copies out by its width
+public class HeightmapGenerator : MonoBehaviour
+{
+	public Vector3 size;
+}

@@ -1,0 +1,3 @@
+// Marks the three bosses (Hammerhead, Siren, Leviathan); nothing is called through it
+public interface Boss {
+}

@@ -1,0 +1,129 @@
+// Stand-in for Unity's Component, Behaviour and MonoBehaviour: the script side of a game object.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		[NonSerialized]
+		private GameObject owner;
+
+		internal virtual void Attach(GameObject go)
+		{
+			owner = go;
+			go.components.Add(this);
+		}
+
+		public GameObject gameObject
+		{
+			get { return owner; }
+		}
+
+		public Transform transform
+		{
+			get { return owner.transform; }
+		}
+
+		public override string name
+		{
+			get { return owner.name; }
+			set { owner.name = value; }
+		}
+
+		public string tag
+		{
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return owner.GetComponent(type);
+		}
+
+		public T GetComponent<T>() where T : Component
+		{
+			return owner.GetComponent<T>();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return owner.GetComponents(type);
+		}
+
+		public T[] GetComponents<T>() where T : Component
+		{
+			return owner.GetComponents<T>();
+		}
+
+		public T GetComponentInChildren<T>() where T : Component
+		{
+			return owner.GetComponentInChildren<T>();
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return owner.GetComponentInChildren(type);
+		}
+
+		public T[] GetComponentsInChildren<T>() where T : Component
+		{
+			return owner.GetComponentsInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			return owner.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			return owner.GetComponentsInChildren(type, includeInactive);
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return owner.tag == tag;
+		}
+
+		public Rigidbody rigidbody { get { return owner.rigidbody; } }
+		public Collider collider { get { return owner.collider; } }
+		public Renderer renderer { get { return owner.renderer; } }
+		public Animation animation { get { return owner.animation; } }
+		public AudioSource audio { get { return owner.audio; } }
+		public Light light { get { return owner.light; } }
+		public Camera camera { get { return owner.camera; } }
+		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
+		public GUITexture guiTexture { get { return owner.guiTexture; } }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool isEnabled = true;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set { Engine.SetEnabled(this, value); }
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		[NonSerialized]
+		internal bool awoken;
+		[NonSerialized]
+		internal bool started;
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return Coroutines.Start(this, routine);
+		}
+
+		public void StopAllCoroutines()
+		{
+			Coroutines.StopAll(this);
+		}
+	}
+}

@@ -1,0 +1,135 @@
+// Stand-in for Unity's Vector2 (UnityEngine), written for this project's scripts.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector2
+	{
+		public const float kEpsilon = 1e-5f;
+
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+
+		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+		public static Vector2 one { get { return new Vector2(1f, 1f); } }
+		public static Vector2 up { get { return new Vector2(0f, 1f); } }
+		public static Vector2 right { get { return new Vector2(1f, 0f); } }
+
+		public float magnitude
+		{
+			get { return (float)Math.Sqrt(x * x + y * y); }
+		}
+
+		public float sqrMagnitude
+		{
+			get { return x * x + y * y; }
+		}
+
+		public Vector2 normalized
+		{
+			get
+			{
+				Vector2 v = this;
+				v.Normalize();
+				return v;
+			}
+		}
+
+		public void Normalize()
+		{
+			float mag = magnitude;
+			if (mag > kEpsilon)
+			{
+				this = this / mag;
+			}
+			else
+			{
+				this = zero;
+			}
+		}
+
+		public static float Dot(Vector2 lhs, Vector2 rhs)
+		{
+			return lhs.x * rhs.x + lhs.y * rhs.y;
+		}
+
+		public static float Distance(Vector2 a, Vector2 b)
+		{
+			return (a - b).magnitude;
+		}
+
+		public static Vector2 Lerp(Vector2 from, Vector2 to, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Vector2(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t);
+		}
+
+		public static Vector2 operator +(Vector2 a, Vector2 b)
+		{
+			return new Vector2(a.x + b.x, a.y + b.y);
+		}
+
+		public static Vector2 operator -(Vector2 a, Vector2 b)
+		{
+			return new Vector2(a.x - b.x, a.y - b.y);
+		}
+
+		public static Vector2 operator -(Vector2 a)
+		{
+			return new Vector2(-a.x, -a.y);
+		}
+
+		public static Vector2 operator *(Vector2 a, float d)
+		{
+			return new Vector2(a.x * d, a.y * d);
+		}
+
+		public static Vector2 operator *(float d, Vector2 a)
+		{
+			return new Vector2(a.x * d, a.y * d);
+		}
+
+		public static Vector2 operator /(Vector2 a, float d)
+		{
+			return new Vector2(a.x / d, a.y / d);
+		}
+
+		public static bool operator ==(Vector2 lhs, Vector2 rhs)
+		{
+			return (lhs - rhs).sqrMagnitude < kEpsilon * kEpsilon;
+		}
+
+		public static bool operator !=(Vector2 lhs, Vector2 rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector2))
+			{
+				return false;
+			}
+			Vector2 v = (Vector2)other;
+			return x.Equals(v.x) && y.Equals(v.y);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
+		}
+	}
+}
