@@ -57,8 +57,8 @@ public static class PlayerManagerObject
 		go.AddComponent<FishMarket>();
 		
 		Stats stats = go.AddComponent<Stats>();
-		//	enemy numbers run from 1 (StarFish) to 13 (Siren); 0 is the player
-		stats.numberOfEnemies = 14;
+		//	enemy numbers (CharacterNumber) run from 1 (StarFish) to 14 (JellyFish); 0 is the player
+		stats.numberOfEnemies = 15;
 		stats.MaximumShellReward = 5;
 		
 		go.AddComponent<Settings>();

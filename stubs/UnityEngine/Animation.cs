@@ -68,6 +68,8 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
+		// The default clip plays when the object becomes active.
+		public bool playAutomatically = true;
 		public List<AnimationClip> clips = new List<AnimationClip>();
 		[NonSerialized]
 		private Dictionary<string, AnimationState> states;
@@ -75,8 +77,6 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			clips.Add(clip);
-			if (this.clip == null)
-				this.clip = clip;
 		}
 
 		private Dictionary<string, AnimationState> States

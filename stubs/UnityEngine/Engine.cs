@@ -56,15 +56,27 @@ namespace UnityEngine
 			{
 				building--;
 			}
-			List<GameObject> made = objects.GetRange(first, objects.Count - first);
-			foreach (GameObject go in made)
-				if (go.IsLive)
-					ActivateComponents(go);
+			// One that an earlier Awake already showed has had its messages.
+			foreach (GameObject go in objects.GetRange(first, objects.Count - first))
+			{
+				Animation animation = go.animation;
+				if (animation != null && animation.playAutomatically && go.IsLive)
+					animation.Play();
+				foreach (MonoBehaviour script in Scripts(go))
+					if (go.IsLive && !script.awoken)
+						Activate(script);
+			}
 		}
 
 		// Host side: forget every object, level and timer, for a fresh start in the same process.
 		public static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
 			objects.Clear();
 			toDestroy.Clear();
 			levels.Clear();
@@ -128,6 +140,9 @@ namespace UnityEngine
 
 		private static void ActivateComponents(GameObject go)
 		{
+			Animation animation = go.animation;
+			if (animation != null && animation.playAutomatically)
+				animation.Play();
 			foreach (MonoBehaviour script in Scripts(go))
 				if (go.IsLive)
 					Activate(script);

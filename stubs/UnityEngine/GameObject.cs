@@ -72,11 +72,12 @@ namespace UnityEngine
 			set { Engine.SetActive(this, value); }
 		}
 
+		// The children first, so a parent's OnEnable finds them active.
 		public void SetActiveRecursively(bool state)
 		{
-			active = state;
 			foreach (Transform child in transform.Children())
 				child.gameObject.SetActiveRecursively(state);
+			active = state;
 		}
 
 		public Component AddComponent(Type type)

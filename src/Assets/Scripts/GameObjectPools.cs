@@ -48,6 +48,17 @@ public class GameObjectPools : MonoBehaviour
 		formationPool = CreatePool(formations);
 		shellPool = CreateCopies(shell, shellCopies);
 		
+		//	Every enemy but the bosses and the support sub can come as a swarm
+		EnemySpawnManager.SwarmAvailabilityPerEnemy = new Dictionary<int, string>();
+		foreach(PooledPrefab pooledPrefab in enemies)
+		{
+			Enemy enemy = pooledPrefab.prefab.GetComponent<Enemy>();
+			if(enemy != null && !(enemy is Boss) && !(enemy is PlayerSupport))
+			{
+				EnemySpawnManager.SwarmAvailabilityPerEnemy[enemy.CharacterNumber] = pooledPrefab.prefab.name;
+			}
+		}
+		
 		formationNames = new string[formations.Length];
 		for(int i = 0; i < formations.Length; i++)
 		{

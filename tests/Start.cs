@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+//	Runs the start as a user would: typed commands in, what it prints out. Each run is a fresh start of
+//	the program in this process: the engine and the game's statics are set back, the data folder is kept.
+public static class Start
+{
+	private static Dictionary<FieldInfo, object> initialStatics;
+
+	public static string NewDataFolder ()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "subgame-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		return folder;
+	}
+
+	public static string Run (string dataFolder, string input, params string[] args)
+	{
+		Fresh(dataFolder);
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetIn(new StringReader(input));
+		Console.SetOut(output);
+		try
+		{
+			Program.Main(args);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	//	A new process would start with every static at its first value
+	public static void Fresh (string dataFolder)
+	{
+		Engine.Reset();
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataFolder);
+		if(initialStatics == null)
+		{
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach(Type type in typeof(GameManager).Assembly.GetTypes())
+			{
+				foreach(FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if(!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters)
+					{
+						initialStatics[field] = field.GetValue(null);
+					}
+				}
+			}
+		}
+		foreach(KeyValuePair<FieldInfo, object> entry in initialStatics)
+		{
+			entry.Key.SetValue(null, entry.Value);
+		}
+	}
+}
