@@ -38,6 +38,17 @@ public static class Start
 		return output.ToString();
 	}
 
+	//	A player who has played before (no first-time intro) with these shells, saved through the game's own Settings
+	public static string ReturningPlayer (int shells)
+	{
+		string dataFolder = NewDataFolder();
+		Run(dataFolder, "load \"Start Menu Paid\"\nwait 1\n");
+		PlayerManager.Stats.TotalPlayTime = 60f;
+		PlayerManager.PlayerShells = shells;
+		PlayerManager.Settings.SaveSettings();
+		return dataFolder;
+	}
+
 	//	A new process would start with every static at its first value
 	public static void Fresh (string dataFolder)
 	{
