@@ -115,7 +115,7 @@ public class SpawnPowerups : MonoBehaviour
         
         //set up the player shell reward
         GameObject shellRewardInstance = (GameObject)Instantiate(largeShellReward); 
-        shellRewardInstance.active = false;
+        shellRewardInstance.SetActiveRecursively(false);
         largeShellReward = shellRewardInstance;
         
         //level up upgrade
@@ -204,9 +204,16 @@ public class SpawnPowerups : MonoBehaviour
     private int GenerateNewPowerupIndex ()
     {
         float randomWeight = Random.Range(0, totalWeight);
-        randomWeight = randomWeight / totalWeight;
-             
-        return (int)(randomWeight * powerupInstances.Count);
+        
+        //each powerup takes its weight's share of the total
+        int index = 0;
+        while (index < spawnablePowerups.Length - 1 && randomWeight >= spawnablePowerups[index].spawnWeight)
+        {
+            randomWeight -= spawnablePowerups[index].spawnWeight;
+            index++;
+        }
+        
+        return index;
     }
     
     public void BeginPowerupSpawns ()
@@ -233,7 +240,8 @@ public class SpawnPowerups : MonoBehaviour
         {
             //large shell reward
             largeShellReward.transform.position = new Vector3(xPos, yPos, zPos); 
-            largeShellReward.active = true;
+            largeShellReward.SetActiveRecursively(false);
+            largeShellReward.SetActiveRecursively(true);
          }
          else if (rewardID == 1)
          {

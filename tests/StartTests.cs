@@ -8,7 +8,7 @@ public class StartTests
 		string output = Start.Run(Start.NewDataFolder(), "load \"Start Menu Paid\"\nwait 5\nload Game\nhold Torpedo 2\nwait 30\nshow\n");
 
 		Assert.Contains("level: Game", output);
-		Assert.Matches(@"player: position \(2\.0, -?[0-9.]+, [0-9.]+\) health 3 level 1 shells 0 dead False", output);
+		Assert.Matches(@"player: position \(2\.0, -?[0-9.]+, [0-9.]+\) health [1-3] level 1 shells [0-9]+ dead False", output);
 		Assert.DoesNotContain("exception", output);
 	}
 

@@ -116,7 +116,8 @@ public static class GameLevel
 		display.multiplierAnimationLength = 0.5f;
 		display.multiplierGrowthAmount = 2;
 		display.healthChangeAnimationLength = 0.5f;
-		display.numberOfFlashes = 6;
+		//	The swarm label starts shown and each flash toggles it: an odd count leaves it hidden before the swarm comes
+		display.numberOfFlashes = 5;
 		display.timeSpecialLabelVisibile = 1.5f;
 		display.specialLabelSpeed = 2f;
 		display.timeToMoveTutorialLabel = 0.5f;
@@ -160,14 +161,20 @@ public static class GameLevel
 		
 		display.loadingScreen = Make.Hidden("loadingScreen", hud);
 		Make.Label(display.loadingScreen.transform, "loadingLabel", "LOADING");
-		display.itemsDeActivatedOnExit = new GameObject[] { status, display.pauseScreenPanel, display.gameOverPanel };
+		display.itemsDeActivatedOnExit = new GameObject[] { status, display.pauseScreenPanel, display.optionsObject, display.gameOverPanel };
 		
-		//	The pause button also takes the pause panel's return and quit buttons and their confirmation popup
+		//	The pause panel's menu and quit buttons and their confirmation popup's buttons send to the pause button
 		PauseManager pause = Make.Object("PauseButton", hud).AddComponent<PauseManager>();
 		pause.gameObject.AddComponent<UISprite>();
 		pause.timeToFadeOnQuit = 1f;
 		pause.confirmationPopupBox = Make.Hidden("confirmationPopupBox", hud);
 		pause.popupDescriptionLabel = Make.Label(pause.confirmationPopupBox.transform, "popupDescriptionLabel", "");
+		Make.MessageButton("MainMenuButton", display.pauseScreenPanel.transform, pause.gameObject, "DisplayReturnToMainMenuPopup");
+		Make.MessageButton("QuitButton", display.pauseScreenPanel.transform, pause.gameObject, "DisplayQuitGamePopup");
+		Make.MessageButton("ConfirmButton", pause.confirmationPopupBox.transform, pause.gameObject, "ConfirmQuit");
+		Make.MessageButton("CancelButton", pause.confirmationPopupBox.transform, pause.gameObject, "CancelQuit");
+		//	Once the game is over the pause panel can't open: the game-over panel has its own way to the menu
+		Make.MessageButton("GameOverMenuButton", gameOver, pause.gameObject, "DisplayReturnToMainMenuPopup");
 		
 		TutorialManager tutorial = Make.Object("TutorialManager", hud).AddComponent<TutorialManager>();
 		tutorial.waitTapTime = 4f;
@@ -209,15 +216,23 @@ public static class GameLevel
 		return Engine.MarkPrefab(step.gameObject);
 	}
 	
-	//	A new player's first run: the up alert once the sub passes it, then the torpedo alert stops the camera
-	//	until the rocks ahead are shot. GameManager hides it all for a player who has played before.
+	//	A new player's first run: the up alert once the sub passes it, meteors on the floor that hurt a sub that
+	//	stays low, then the torpedo alert stops the camera until the rocks ahead are shot. GameManager hides it all
+	//	for a player who has played before.
 	private static void FirstTimeIntro (TutorialManager tutorial)
 	{
 		FirstTimeTutorial intro = Make.Object("FirstTimeTutorial", null).AddComponent<FirstTimeTutorial>();
 		intro.goUpSprite = tutorial.upArrowSprite;
 		intro.torpedoSprite = tutorial.torpedoSprite;
 		Art.Point(intro.transform, "UpAlert", new Vector3(2f, 0f, 25f)).gameObject.AddComponent<UpAlert>().numberOfFlashes = 3;
-		TorpedoAlert torpedoAlert = Art.Point(intro.transform, "TorpedoAlert", new Vector3(2f, 0f, 50f)).gameObject.AddComponent<TorpedoAlert>();
-		torpedoAlert.rocksToDestroy = GamePrefabs.BreakableRocks(intro.transform, new Vector3(2f, -9f, 62f), new Vector3(2f, -3f, 62f));
+		
+		//	Far enough apart that the sub's flashing after a hit is over before the next one
+		foreach(float z in new float[] { 35f, 50f, 65f })
+		{
+			GamePrefabs.Rock(intro.transform, "Meteor", new Vector3(2f, -8.5f, z), new Vector3(1f, 4f, 1f)).AddComponent<RockObstacle>();
+		}
+		
+		TorpedoAlert torpedoAlert = Art.Point(intro.transform, "TorpedoAlert", new Vector3(2f, 0f, 75f)).gameObject.AddComponent<TorpedoAlert>();
+		torpedoAlert.rocksToDestroy = GamePrefabs.BreakableRocks(intro.transform, new Vector3(2f, -9f, 87f), new Vector3(2f, -3f, 87f));
 	}
 }

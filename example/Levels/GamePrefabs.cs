@@ -34,6 +34,7 @@ public static class GamePrefabs
 		mine.rotationDrag = 0.1f;
 		mine.mineLight = Art.Light(mine.transform, "MineLight");
 		mine.timeBetweenLightBlinks = 0.3f;
+		mine.gameObject.AddComponent<AudioSource>();
 		
 		EnergyShot energy = Shot<EnergyShot>("EnergyShot", Art.Torpedo, 20f, hit);
 		energy.amplitude = 1f;
@@ -128,20 +129,23 @@ public static class GamePrefabs
 		support.playerYDistance = 2.5f;
 		support.velocity = 8f;
 		
+		//	A swarm brings 10 to 14 of one kind, a second apart, besides those already out
+		int swarm = 16;
+		
 		return new GameObjectPools.PooledPrefab[]
 		{
-			Pool(viper.gameObject, 6),
-			Pool(EnemyPrefab<Enemy>("SwordFish", 3, Enemy.MovementBehaviour.Horizontal, Enemy.PreferredSpawnPosition.Anywhere, 1, 8f).gameObject, 6),
-			Pool(starFish.gameObject, 6),
-			Pool(blowFish.gameObject, 6),
+			Pool(viper.gameObject, swarm),
+			Pool(EnemyPrefab<Enemy>("SwordFish", 3, Enemy.MovementBehaviour.Horizontal, Enemy.PreferredSpawnPosition.Anywhere, 1, 8f).gameObject, swarm),
+			Pool(starFish.gameObject, swarm),
+			Pool(blowFish.gameObject, swarm),
 			Pool(Shoots(EnemyPrefab<ProjectileEnemy>("Octopus", 6, Enemy.MovementBehaviour.Vertical, Enemy.PreferredSpawnPosition.Anywhere, 2, 3f),
-				"InkBall", ProjectileEnemy.ProjectileType.HorizontalLeft, 3f).gameObject, 6),
+				"InkBall", ProjectileEnemy.ProjectileType.HorizontalLeft, 3f).gameObject, swarm),
 			Pool(Shoots(EnemyPrefab<ProjectileEnemy>("SeaHorse", 7, Enemy.MovementBehaviour.Stable, Enemy.PreferredSpawnPosition.UpperHalf, 2, 0f),
-				"Bullet", ProjectileEnemy.ProjectileType.Seek, 2.5f).gameObject, 6),
-			Pool(mine.gameObject, 6),
-			Pool(turtle.gameObject, 4),
-			Pool(EnemyPrefab<Enemy>("NuclearBarrel", 10, Enemy.MovementBehaviour.Stable, Enemy.PreferredSpawnPosition.LowerHalf, 1, 0f).gameObject, 6),
-			Pool(lobster.gameObject, 4),
+				"Bullet", ProjectileEnemy.ProjectileType.Seek, 2.5f).gameObject, swarm),
+			Pool(mine.gameObject, swarm),
+			Pool(turtle.gameObject, swarm),
+			Pool(EnemyPrefab<Enemy>("NuclearBarrel", 10, Enemy.MovementBehaviour.Stable, Enemy.PreferredSpawnPosition.LowerHalf, 1, 0f).gameObject, swarm),
+			Pool(lobster.gameObject, swarm),
 			Pool(HammerheadPrefab(hit, sparks).gameObject, 1),
 			Pool(SirenPrefab(hit).gameObject, 1),
 			Pool(LeviathanPrefab(hit).gameObject, 1),
@@ -224,15 +228,18 @@ public static class GamePrefabs
 		boss.midMouthTransform = Art.Point(boss.transform, "MidMouth", new Vector3(0f, 0f, -4f));
 		boss.tailPointTransform = Art.Point(boss.transform, "TailPoint", new Vector3(0f, 0f, 6f));
 		boss.rockOnTailParent = Art.Point(boss.transform, "RockOnTail", new Vector3(0f, 2f, 6f));
-		boss.tailWhipCoverDistance = 3f;
-		boss.biteCoverDistance = 3f;
-		boss.biteDistance = 8f;
-		boss.whipDistance = 6f;
+		//	It stops some 22 ahead of the sub and lunges most of the way to it; the bite and the whip check only
+		//	heights, over those of its jaws and tail
+		boss.tailWhipCoverDistance = 6f;
+		boss.biteCoverDistance = 6f;
+		boss.biteDistance = 16f;
+		boss.whipDistance = 16f;
 		boss.darkestColor = 60f;
 		boss.speedModifier = 1f;
 		boss.theme = new AudioClip("leviathan theme");
 		
-		LeviathanBigRock rock = Shot<LeviathanBigRock>("LeviathanBigRock", Art.EnemyShot, 1f, hit, Art.Clip("swing", 2f, Art.Event(2f, "ResetRock")));
+		//	The rock swings from its tail over its head and is let go in front of it, on its way to the sub
+		LeviathanBigRock rock = Shot<LeviathanBigRock>("LeviathanBigRock", Art.EnemyShot, 1f, hit, Art.Clip("swing", 3.4f, Art.Event(3.4f, "ResetRock")));
 		rock.smallRockObjectName = "SmallRock";
 		rock.distanceFromPlayer = 4f;
 		boss.rockOnTailObject = Engine.MarkPrefab(rock.gameObject);
@@ -395,7 +402,8 @@ public static class GamePrefabs
 		return jellyFish;
 	}
 	
-	//	The shell that enemies drop, the pools' shell
+	//	The shell that enemies drop, the pools' shell; the large shell reward's shells are its copies too, so it lasts
+	//	until the sub reaches a reward that comes in from beyond the right edge
 	public static GameObject Shell ()
 	{
 		GameObject go = Art.Object("Shell", Art.Pickup);
@@ -403,7 +411,7 @@ public static class GamePrefabs
 		Art.Mesh<MeshRenderer>(go);
 		SingleShell shell = go.AddComponent<SingleShell>();
 		shell.velocity = 2f;
-		shell.timeToLive = 6f;
+		shell.timeToLive = 12f;
 		return Engine.MarkPrefab(go);
 	}
 	
@@ -461,6 +469,8 @@ public static class GamePrefabs
 		T boss = EnemyPrefab<T>(name, number, Enemy.MovementBehaviour.Stable, Enemy.PreferredSpawnPosition.Middle, 40, 6f, clips.ToArray());
 		boss.characterClass = Enemy.CharacterClass.Boss;
 		boss.GetComponent<BoxCollider>().size = new Vector3(2f, 6f, 8f);
+		//	Out of the sub's reach until its battle begins, when it shows its sprite and health bar
+		boss.invincibleCount = 1;
 		return boss;
 	}
 	

@@ -58,6 +58,15 @@ public static class Make
 		return button.gameObject;
 	}
 	
+	//	What NGUI's UIButtonMessage is: a button that sends a method to its target
+	public static GameObject MessageButton (string name, Transform parent, GameObject target, string method)
+	{
+		ButtonMessage button = Object(name, parent).AddComponent<ButtonMessage>();
+		button.target = target;
+		button.functionName = method;
+		return button.gameObject;
+	}
+	
 	//	Plain classes that Unity's serializer makes without calling a constructor (Item, Achievement)
 	public static T Serialized<T> ()
 	{

@@ -157,6 +157,7 @@ public static class MenuLevel
 		selection.aquariumManager = aquarium;
 		selection.gameObject.AddComponent<DeActivePlayButton>().playButton = playButton;
 		aquarium.subSelection = selection;
+		aquarium.gameObject.AddComponent<AquariumButtons>().subSelectionPanel = selection.gameObject;
 	}
 	
 	//	An enemy's aquarium card; its number is the enemy's CharacterNumber in the game level (Stats counts by it)
@@ -164,6 +165,7 @@ public static class MenuLevel
 	{
 		GameObject go = new GameObject(characterName);
 		go.layer = 9;
+		Art.Mesh<SkinnedMeshRenderer>(go);
 		AquariumObject entry = go.AddComponent<AquariumObject>();
 		entry.CharacterName = characterName;
 		entry.CharacterNumber = characterNumber;
@@ -198,8 +200,6 @@ public static class MenuLevel
 		market.itemAlreadyBought = Make.Label(t, "ItemBoughtLabel", "");
 		market.itemScrollBar = Make.Object("ItemScrollBar", t).AddComponent<UIScrollBar>();
 		
-		SubUnlocker tank = MarketItem<SubUnlocker>(t, "TANK", 3000, false);
-		tank.chosenSub = SubUnlocker.subToUnlock.Tank;
 		market.usableItems = new UsableItem[]
 		{
 			MarketItem<MachinePower>(t, "MACHINEPOWER", 1000, false),
@@ -210,7 +210,9 @@ public static class MenuLevel
 			MarketItem<SuperMultiplier>(t, "SUPERMULTIPLIER", 300, true),
 			MarketItem<BubblePower>(t, "BUBBLEPOWER", 200, true),
 			MarketItem<Friendlies>(t, "FRIENDLIES", 250, true),
-			tank
+			SubItem(t, SubUnlocker.subToUnlock.Tank, 3000),
+			SubItem(t, SubUnlocker.subToUnlock.Stealth, 3500),
+			SubItem(t, SubUnlocker.subToUnlock.Warfare, 4000)
 		};
 		
 		BuyItem buy = Make.Object("BuyButton", t).AddComponent<BuyItem>();
@@ -228,5 +230,14 @@ public static class MenuLevel
 		item.singleUse = singleUse;
 		usable.Item = item;
 		return usable;
+	}
+	
+	//	One SubUnlocker for each sub that is bought (the first sub is always unlocked): TankUnlocker, StealthUnlocker, WarfareUnlocker
+	private static SubUnlocker SubItem (Transform parent, SubUnlocker.subToUnlock sub, int cost)
+	{
+		SubUnlocker unlocker = MarketItem<SubUnlocker>(parent, sub.ToString().ToUpper(), cost, false);
+		unlocker.gameObject.name = sub + "Unlocker";
+		unlocker.chosenSub = sub;
+		return unlocker;
 	}
 }

@@ -30,6 +30,10 @@ public static class PlayerManagerObject
 			Badge("Turtle", 20, 25),
 			Badge("BlowFish", 20, 25),
 			Badge("Mine", 20, 25),
+			Badge("SwordFish", 20, 25),
+			Badge("Octopus", 20, 25),
+			Badge("SeaHorse", 20, 25),
+			Badge("NuclearBarrel", 20, 25),
 			Badge("Siren", 10, 50),
 			Badge("Leviathan", 10, 50)
 		};

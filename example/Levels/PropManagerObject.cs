@@ -60,7 +60,8 @@ public static class PropManagerObject
 		cavern.distanceBeforeDeactivate = 30f;
 		
 		GamePrefabs.Rock(go.transform, "Ceiling", new Vector3(0f, 10.5f, 30f), new Vector3(1f, 2f, 60f)).AddComponent<RockObstacle>();
-		GamePrefabs.Rock(go.transform, "Floor", new Vector3(0f, -10.5f, 30f), new Vector3(1f, 2f, 60f)).AddComponent<RockObstacle>();
+		//	The floor lies just under the sub resting on the bottom, which sinks no lower than the edge and its cushion
+		GamePrefabs.Rock(go.transform, "Floor", new Vector3(0f, -11.5f, 30f), new Vector3(1f, 2f, 60f)).AddComponent<RockObstacle>();
 		GamePrefabs.BreakableRocks(go.transform, new Vector3(0f, -1f, 15f), new Vector3(0f, 4f, 25f), new Vector3(0f, -5f, 35f), new Vector3(0f, 1f, 45f));
 		GamePrefabs.StaticShells(go.transform, new Vector3(0f, 2f, 20f), new Vector3(0f, -3f, 30f), new Vector3(0f, 5f, 40f), new Vector3(0f, 0f, 50f));
 		return Engine.MarkPrefab(go);

@@ -166,6 +166,9 @@ namespace UnityEngine
 				ActivateComponents(go);
 				return;
 			}
+			// What was playing starts over when the object is shown again.
+			if (go.animation != null)
+				go.animation.Stop();
 			foreach (MonoBehaviour script in Scripts(go))
 			{
 				if (script.awoken && script.isEnabled)

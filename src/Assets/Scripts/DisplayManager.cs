@@ -362,6 +362,7 @@ public class DisplayManager : MonoBehaviour {
 			healthCircleTexture.fillAmount = Mathf.Lerp(previousHealthFraction, currentHealthFraction, (Time.time - startTime) / healthChangeAnimationLength);
 			yield return null;			
 		}
+		healthCircleTexture.fillAmount = currentHealthFraction;
 		previousHealthFraction = currentHealthFraction;
 	}
 	

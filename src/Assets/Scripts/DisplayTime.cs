@@ -70,8 +70,6 @@ public class DisplayTime : MonoBehaviour {
 				previousMinuteAmount = minutes;
 			}
 			
-			PlayerManager.Stats.UpdateTimeStats(timeCounter);
-			
 			yield return null;
 		}
 		timeCounter = 0;

@@ -97,6 +97,13 @@ public class GameManager : MonoBehaviour
 		PropManager.instance.PlayerInCavern = false;
 		DisplayManager.Instance.ResetBossBattleSprites();
 		SpawnPowerups.Instance.largeShellReward.GetComponent<ShellReward>().ResetShells();
+
+		//	Enemies and a boss still out would wait ahead of the new run and keep their pooled copies taken
+		foreach(Enemy enemy in FindObjectsOfType(typeof(Enemy)))
+		{
+			enemy.ResetEnemy();
+		}
+
 		RestartRun();
 
 		//	The camera stopped advancing at game over
@@ -111,7 +118,16 @@ public class GameManager : MonoBehaviour
 		displayManager.tutorialPanel.SetActiveRecursively(false);
 		displayManager.tutorialTapLabel.gameObject.active = false;
 		displayManager.tutorialEndButtons.SetActiveRecursively(false);
-		RestartRun();
+
+		//	Resuming from a pause at the torpedo alert shows these buttons too: they end the first-time intro then
+		if(TutorialManager.Instance.FirstTimePlaying)
+		{
+			StartGameFromFirstTime();
+		}
+		else
+		{
+			RestartRun();
+		}
 	}
 
 	public static void StartGameFromFirstTime ()
@@ -127,7 +143,16 @@ public class GameManager : MonoBehaviour
 	{
 		ResetGameStatics();
 		GameObjectPools.DoneLoading = false;
-		PlayerManager.FishMarket.LockSingleUseItems();
+		LockSingleUseItems();
+	}
+
+	//	Single use items are spent once a run is over. The fish market holds no items when the game level was started on its own.
+	private static void LockSingleUseItems ()
+	{
+		if(PlayerManager.FishMarket.LoadedProgress)
+		{
+			PlayerManager.FishMarket.LockSingleUseItems();
+		}
 	}
 
 	private static void ResetGameStatics ()
@@ -166,6 +191,9 @@ public class GameManager : MonoBehaviour
 		//	Settings saves the total plus this run's count, so the run is added in before it is cleared
 		PlayerManager.Stats.TotalEnemiesDefeated += PlayerManager.Stats.EnemiesDefeated;
 		PlayerManager.Stats.ResetInGameStats();
+		//	The multiplier starts each run where a new sub starts it
+		PlayerManager.Stats.TorpedoMultiplier = PlayerManager.Upgrades.MultiplierAtSpawn;
+		DisplayManager.Instance.SetPlayerMultiplier(PlayerManager.Stats.TorpedoMultiplier);
 
 		SpawnPowerups.Instance.BeginPowerupSpawns();
 		DisplayTime.Instance.RestartTimeDisplay();
@@ -210,6 +238,7 @@ public class GameManager : MonoBehaviour
 		displayManager.gameOverPanel.SetActiveRecursively(true);
 
 		AudioManager.Instance.PlayDefeatedSong();
+		LockSingleUseItems();
 		PlayerManager.Settings.SaveSettings();
 	}
 }

@@ -43,8 +43,8 @@ public class Settings : MonoBehaviour
 			PlayerManager.Stats.LoadEnemyDictionaries(loadedStats.enemyDefeatedProgress, loadedStats.playerDefeatedProgress);
 			
 			PlayerManager.FishMarket.SerializedItems = loadedStats.itemProgress;
-			PlayerManager.Achievements.LoadAchievementProgress(loadedStats.achievementProgress);
 			PlayerManager.PlayerShells = loadedStats.shellsProgress;
+			PlayerManager.Achievements.LoadAchievementProgress(loadedStats.achievementProgress);
 			
 			PlayerManager.MusicVolume = loadedStats.previousMusicVolume;
 			PlayerManager.SoundEffectsVolume = loadedStats.previousSoundEffectsVolume;
@@ -68,7 +68,8 @@ public class Settings : MonoBehaviour
 		playerSettings.playerDefeatedProgress = new List<int>(PlayerManager.Stats.PlayerDefeatedDictionary.Values);
 
 		//	Add settings for UI options, such as music etc...
-		playerSettings.itemProgress = PlayerManager.FishMarket.Items;
+		//	The items as they were loaded while the fish market has not taken them yet (the game level started on its own)
+		playerSettings.itemProgress = PlayerManager.FishMarket.LoadedProgress ? PlayerManager.FishMarket.Items : PlayerManager.FishMarket.SerializedItems;
 		playerSettings.achievementProgress = new List<Achievement>(PlayerManager.Achievements.AchievementDictionary.Values);
 		playerSettings.shellsProgress = PlayerManager.PlayerShells;
 		

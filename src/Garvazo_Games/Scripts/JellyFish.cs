@@ -137,10 +137,16 @@ public class JellyFish : Character
 	// check distance between jF and player to see if need to be reset
 	IEnumerator CheckBehindPlayer()
 	{
-		yield return new WaitForSeconds(1.0f);
-		if(GameManager.PlayerTransform.position.z - MyTransform.position.z > amountPassedPlayerBeforeReset)
+		while(gameObject.active)
 		{
-			gameObject.SetActiveRecursively(false);
+			yield return new WaitForSeconds(1.0f);
+			if(GameManager.PlayerTransform.position.z - MyTransform.position.z > amountPassedPlayerBeforeReset)
+			{
+				// spawned as a powerup, so it counts off as one
+				if(GameManager.PowerupsAlive > 0)
+					GameManager.PowerupsAlive--;
+				gameObject.SetActiveRecursively(false);
+			}
 		}
 	}
 	
@@ -177,6 +183,6 @@ public class JellyFish : Character
 		MyCollider.enabled = true;
 		isDead = false;
 		currentHealthPoints = startingHealthPoints;
-		
+		StartCoroutine(CheckBehindPlayer());
 	}
 }

@@ -93,7 +93,7 @@ public class Enemy : Character {
             }
         }
         PlaceEnemy ();
-        if (!EnemySpawnManager.Instance.FightingBoss) {
+        if (characterClass != CharacterClass.Boss) {
             StartCoroutine (CheckBehindPlayer ());
         }
         if (MyParticleSystem != null) {

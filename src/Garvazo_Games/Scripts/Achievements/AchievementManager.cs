@@ -88,7 +88,11 @@ public class AchievementManager : MonoBehaviour
 		DateTime now = DateTime.Today;
 		ach.dateEarned = now.ToShortDateString();
 
-		GameManager.PlayerCharacter.AddShells(ach.rewardPoints);
+		// outside a run (a save loading in the menu) there is no sub to collect the reward
+		if(GameManager.PlayerCharacter != null)
+			GameManager.PlayerCharacter.AddShells(ach.rewardPoints);
+		else
+			PlayerManager.PlayerShells += ach.rewardPoints;
 		
 		achievementUnlockNames.Enqueue(ach.name);
 		// if a pop up is already showing the queued one is shown after it

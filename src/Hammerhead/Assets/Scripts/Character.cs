@@ -37,7 +37,7 @@ public class Character : SpawnableObject {
 			currentHealthPoints -= amount;
 			if(currentHealthPoints <= 0)
 				isDead = true;
-			if(gameObject.layer != 8 && EnemySpawnManager.Instance.FightingBoss){
+			if(this is Boss && EnemySpawnManager.Instance.FightingBoss){
 				DisplayManager.Instance.BeginShakeBossSprite();
 				DisplayManager.Instance.bossHealthBar.sliderValue = (float)currentHealthPoints / (float)startingHealthPoints;
 			}

@@ -157,10 +157,10 @@ public class PlayerSub : Character
 		if(level > 1)
 			currentHealthPoints++;
 					
-		originalTimeBetweenDodges = timeBetweenDodges;
-		
 		if(PlayerManager.Upgrades.DodgeCooldownDivisor > 1)
 			timeBetweenDodges /= PlayerManager.Upgrades.DodgeCooldownDivisor;
+		
+		originalTimeBetweenDodges = timeBetweenDodges;
 		
 		PlayerManager.Stats.TorpedoMultiplier = PlayerManager.Upgrades.MultiplierAtSpawn;
 		displayManager.multiplierLabel.text = PlayerManager.Stats.TorpedoMultiplier.ToString();
