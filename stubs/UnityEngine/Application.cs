@@ -34,11 +34,6 @@ namespace UnityEngine
 			Engine.LoadLevel(name);
 		}
 
-		public static void LoadLevel(int index)
-		{
-			Engine.LoadLevel(index);
-		}
-
 		public static void Quit()
 		{
 			Engine.Quit();

@@ -42,10 +42,5 @@ namespace UnityEngine
 		{
 			lastOneShot = clip;
 		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			lastOneShot = clip;
-		}
 	}
 }

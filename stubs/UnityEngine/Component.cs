@@ -31,30 +31,9 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return owner.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>() where T : Component
@@ -62,24 +41,9 @@ namespace UnityEngine
 			return owner.GetComponentInChildren<T>();
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return owner.GetComponentInChildren(type);
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return owner.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return owner.GetComponentsInChildren(type, includeInactive);
 		}
 
 		public bool CompareTag(string tag)
@@ -92,10 +56,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 		public Animation animation { get { return owner.animation; } }
 		public AudioSource audio { get { return owner.audio; } }
-		public Light light { get { return owner.light; } }
 		public Camera camera { get { return owner.camera; } }
-		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-		public GUITexture guiTexture { get { return owner.guiTexture; } }
 	}
 
 	public class Behaviour : Component

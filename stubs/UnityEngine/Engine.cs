@@ -239,11 +239,6 @@ namespace UnityEngine
 				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 		}
 
-		public static void LoadLevel(int index)
-		{
-			pendingLevel = index;
-		}
-
 		// Leaves the current level: what was not kept goes, then the new level is built.
 		private static void DoLoadLevel(int index)
 		{

@@ -16,18 +16,12 @@ namespace UnityEngine
 		internal bool activeSelf = true;
 		internal bool isPrefab;
 		internal bool keepOnLoad;
-		internal bool awakened;
-		internal int level;
 		private Transform myTransform;
 
 		public int layer;
 		public string tag = "Untagged";
 
 		public override string name { get; set; }
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -169,11 +163,6 @@ namespace UnityEngine
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -182,11 +171,6 @@ namespace UnityEngine
 					received |= Messages.Send(c, methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
@@ -214,6 +198,5 @@ namespace UnityEngine
 		public Light light { get { return GetComponent<Light>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 }

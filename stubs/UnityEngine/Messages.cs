@@ -27,11 +27,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(Component c, string name)
-		{
-			return Find(c.GetType(), name).Length > 0;
-		}
-
 		// Calls the method; a returned IEnumerator runs as a coroutine. False when there is no such method.
 		internal static bool Send(Component c, string name, object arg, bool startCoroutine)
 		{

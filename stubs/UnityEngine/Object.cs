@@ -15,11 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get; set; }
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override bool Equals(object other)
 		{
 			return other is Object && this == (Object)other;
@@ -54,16 +49,6 @@ namespace UnityEngine
 			return o != null;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Clone(original, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone(original, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Clone(original, null, null);
@@ -78,12 +63,6 @@ namespace UnityEngine
 		{
 			if (obj != null)
 				Engine.QueueDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj != null)
-				Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -204,11 +204,6 @@ namespace UnityEngine
 		{
 			get { return collider.gameObject; }
 		}
-
-		public Transform transform
-		{
-			get { return collider.transform; }
-		}
 	}
 
 	public static class Physics

@@ -54,10 +54,6 @@ namespace UnityEngine
 				}
 				return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float WrapDegrees(double radians)
@@ -84,11 +80,6 @@ namespace UnityEngine
 			Quaternion qy = new Quaternion(0f, (float)Math.Sin(hy), 0f, (float)Math.Cos(hy));
 			Quaternion qz = new Quaternion(0f, 0f, (float)Math.Sin(hz), (float)Math.Cos(hz));
 			return qy * qx * qz;
-		}
-
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return Euler(euler.x, euler.y, euler.z);
 		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -203,11 +194,6 @@ namespace UnityEngine
 			return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
 		}
 
-		public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
-		{
-			return LerpUnclamped(from, to, Mathf.Clamp01(t));
-		}
-
 		private static Quaternion LerpUnclamped(Quaternion from, Quaternion to, float t)
 		{
 			if (Dot(from, to) < 0f)
@@ -216,11 +202,6 @@ namespace UnityEngine
 			}
 			Quaternion q = new Quaternion(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t, from.z + (to.z - from.z) * t, from.w + (to.w - from.w) * t);
 			return Normalized(q);
-		}
-
-		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
-		{
-			return SlerpUnclamped(from, to, Mathf.Clamp01(t));
 		}
 
 		private static Quaternion SlerpUnclamped(Quaternion from, Quaternion to, float t)

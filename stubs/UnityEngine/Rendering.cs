@@ -80,7 +80,6 @@ namespace UnityEngine
 		public Material material
 		{
 			get { return materials.Length > 0 ? materials[0] : null; }
-			set { sharedMaterial = value; }
 		}
 
 		// Placeholder art is a unit cube at the object.

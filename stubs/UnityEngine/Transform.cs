@@ -93,7 +93,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 up
@@ -104,11 +103,6 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -128,11 +122,6 @@ namespace UnityEngine
 			Vector3 direction = worldPosition - position;
 			if (direction != Vector3.zero)
 				rotation = Quaternion.LookRotation(direction, Vector3.up);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
 		}
 
 		// Unity 3.5's obsolete form: the angle is in radians, around a local axis.
