@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class BetaMenager : MonoBehaviour {
 	
-	float setExpireDateFloat;
-	float currentDateFloat;
+	int setExpireDateFloat;
+	int currentDateFloat;
 	public string setExpireDate;
 	public bool beta;
 	
