@@ -32,20 +32,24 @@ public class PauseTests
 		Assert.DoesNotContain("exception", output);
 	}
 
-	//	Started in the game level, nothing but the pause menu's buttons saves
+	//	Started in the game level, nothing but the pause menu's buttons saves; both save the run as a game over does
 	[Fact]
 	public void QuitAndReturnToTheMenuSaveExceptForANewPlayer ()
 	{
-		string quitFolder = Start.ReturningPlayer(0);
-		Start.Run(quitFolder, "wait 5\n" + PauseAndOptions + "click QuitButton\nclick ConfirmButton\nwait 1\n", "Game");
+		string quitFolder = Start.ReturningPlayer(300);
+		Start.Run(quitFolder, FishMarketTests.Menu + FishMarketTests.Buy("SuperMultiplier") + "load Game\nwait 5\n" + PauseAndOptions + "click QuitButton\nclick ConfirmButton\nwait 1\n");
 		Assert.True(Engine.QuitRequested);
 		string returnFolder = Start.ReturningPlayer(0);
 		Start.Run(returnFolder, "wait 5\n" + PauseAndOptions + "click MainMenuButton\nclick ConfirmButton\nwait 1\n", "Game");
 		string introFolder = Start.NewDataFolder();
 		Start.Run(introFolder, "wait 5\n" + PauseAndOptions + "click MainMenuButton\nclick ConfirmButton\nwait 1\n", "Game");
 
-		Assert.Contains("MusicSlider: value 0.3", Start.Run(quitFolder, "load \"Start Menu Paid\"\nwait 1\nshow\n"));
+		string quitMenu = Start.Run(quitFolder, FishMarketTests.Menu + "click SuperMultiplier\nshow\n");
+		Assert.Contains("MusicSlider: value 0.3", quitMenu);
+		Assert.DoesNotContain("MARKET_ALREADYBOUGHT", quitMenu);
+		Assert.InRange(PlayerManager.Stats.TotalPlayTime, 63f, 66f);
 		Assert.Contains("MusicSlider: value 0.3", Start.Run(returnFolder, "load \"Start Menu Paid\"\nwait 1\nshow\n"));
+		Assert.InRange(PlayerManager.Stats.TotalPlayTime, 63f, 66f);
 		Assert.False(File.Exists(Path.Combine(introFolder, "PlayerSettings.txt")));
 	}
 

@@ -21,6 +21,7 @@ public class GameManager : MonoBehaviour
 
 	//	The objects of the first-time intro: the up alert, the torpedo alert and its rocks
 	private FirstTimeTutorial firstTimeTutorial;
+	private float runStartTime;
 
 	private void Awake ()
 	{
@@ -143,7 +144,27 @@ public class GameManager : MonoBehaviour
 	{
 		ResetGameStatics();
 		GameObjectPools.DoneLoading = false;
+		SaveRunLeftFromPause();
+	}
+
+	//	Quitting from the pause menu
+	private void OnApplicationQuit ()
+	{
+		if(GamePaused)
+		{
+			SaveRunLeftFromPause();
+		}
+	}
+
+	//	The pause menu's exits end the run as a game over does: its single use items spent and, unless it was the tutorial or the first-time intro, its time saved
+	private static void SaveRunLeftFromPause ()
+	{
 		LockSingleUseItems();
+		if(!PlayerManager.Settings.playTutorial && !TutorialManager.Instance.FirstTimePlaying)
+		{
+			PlayerManager.Stats.UpdateTimeStats(Time.time - Instance.runStartTime);
+			PlayerManager.Settings.SaveSettings();
+		}
 	}
 
 	//	Single use items are spent once a run is over. The fish market holds no items when the game level was started on its own.
@@ -202,14 +223,14 @@ public class GameManager : MonoBehaviour
 
 	private IEnumerator WaitForGameOver ()
 	{
-		float startTime = Time.time;
+		runStartTime = Time.time;
 
 		while(!PlayerCharacter.isDead)
 		{
 			yield return null;
 		}
 
-		float timeAlive = Time.time - startTime;
+		float timeAlive = Time.time - runStartTime;
 
 		while(!DisplayGameOver)
 		{
