@@ -105,13 +105,28 @@ public static class Program
 		return true;
 	}
 	
-	//	What an NGUI button, slider or checkbox sends to its object
+	//	What an NGUI button, slider or checkbox sends to its object; a slider or checkbox on or under it that sends
+	//	this method moves to the value first
 	private static void Click (string objectName, string method, object value)
 	{
 		foreach(GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 		{
 			if(go.name == objectName && Shown(go))
 			{
+				foreach(UISlider slider in go.GetComponentsInChildren<UISlider>())
+				{
+					if(slider.functionName == method && value is float)
+					{
+						slider.sliderValue = (float)value;
+					}
+				}
+				foreach(UICheckbox checkbox in go.GetComponentsInChildren<UICheckbox>())
+				{
+					if(checkbox.functionName == method && value is bool)
+					{
+						checkbox.isChecked = (bool)value;
+					}
+				}
 				go.SendMessage(method, value);
 				return;
 			}
@@ -146,6 +161,23 @@ public static class Program
 				else if(c is UICheckbox)
 				{
 					Console.WriteLine(go.name + ": checked " + ((UICheckbox)c).isChecked);
+				}
+				else if(c is UISprite)
+				{
+					Console.WriteLine(go.name + ": sprite " + ((UISprite)c).spriteName);
+				}
+				else if(c is UITexture)
+				{
+					Console.WriteLine(go.name + ": texture");
+				}
+				else if(c is TextMesh)
+				{
+					Console.WriteLine(go.name + ": " + ((TextMesh)c).text.Replace("\n", "\\n"));
+				}
+				//	in the game level the enemies and the pickups (the jellyfish among them)
+				else if(c is Enemy || c is JellyFish || c is Powerup)
+				{
+					Console.WriteLine(go.name + ": position " + go.transform.position);
 				}
 			}
 		}

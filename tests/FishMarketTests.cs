@@ -89,6 +89,7 @@ public class FishMarketTests
 		Assert.Contains("PlayButtonLabel", shows[0]);
 		Assert.Matches("player: .* health 7 level 3 ", shows[1]);
 		Assert.Contains("multiplierLabel: 3", shows[1]);
+		Assert.Contains("healthCircleTexture: fill 1\n", shows[1]);
 		Assert.Equal(2f, sub.timeBetweenDodges);
 		Assert.Equal(7f, GameManager.PlayerController.playerMovementSpeed);
 		Assert.All(PlayerManager.Upgrades.SubCharacters, character => Assert.True(character.isUnlocked));

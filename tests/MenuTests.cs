@@ -142,8 +142,9 @@ public class MenuTests
 			+ "click ObjectCleanup DisplayBuyGamePopup\nshow\nclick ObjectCleanup OkayBuyGame\nclick CreditsButton\nwait 3.5\nshow\n"
 			+ "click ObjectCleanup DisplayQuitConfirm\nclick ObjectCleanup ConfirmQuit\nshow\n");
 
-		//	each popup shows once: cancel and okay close them; nothing shows after the quit
-		Assert.Equal(4, Count(output, "VibrationCheckbox: checked True"));
+		//	each popup shows once: cancel and okay close them; nothing shows after the quit; the checkbox and sliders move at once
+		Assert.Equal(3, Count(output, "VibrationCheckbox: checked False"));
+		Assert.Equal(3, Count(output, "MusicSlider: value 0.4\nSoundEffectsSlider: value 0.2"));
 		Assert.Equal(1, Count(output, "QuitPopupText"));
 		Assert.Equal(1, Count(output, "BuyGamePopupText"));
 		Assert.Contains("CreditsLabel: CREDITS_MEMBER_A:\\n Alex Morgan", output);

@@ -147,6 +147,8 @@ public static class GameLevel
 		ControlVolume volume = display.optionsObject.AddComponent<ControlVolume>();
 		volume.musicSlider = Make.Slider(volume.transform, "musicSlider");
 		volume.soundEffectsSlider = Make.Slider(volume.transform, "soundEffectsSlider");
+		volume.musicSlider.functionName = "ChangeMusicVolume";
+		volume.soundEffectsSlider.functionName = "ChangeSoundEffectsVolume";
 		
 		display.gameOverPanel = Make.Hidden("gameOverPanel", hud);
 		Transform gameOver = display.gameOverPanel.transform;

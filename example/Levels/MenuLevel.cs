@@ -31,14 +31,13 @@ public static class MenuLevel
 		GameObject loadingScreen = Make.Popup("LoadingScreen", "LOADING");
 		GameObject quitPopup = Make.Popup("QuitPopup", "MENU_QUIT_CONFIRM");
 		GameObject buyGamePopup = Make.Popup("BuyGamePopup", "MENU_BUY_FULL_GAME");
-		UICheckbox vibrationCheckbox = Make.Object("VibrationCheckbox", null).AddComponent<UICheckbox>();
 		
 		ObjectCleanup cleanup = Make.Object("ObjectCleanup", null).AddComponent<ObjectCleanup>();
 		cleanup.splashScreen = story.gameObject;
 		cleanup.loadingScreenFromGame = loadingScreen;
 		cleanup.confirmQuitPopup = quitPopup;
 		cleanup.buyFullGamePopup = buyGamePopup;
-		cleanup.vibrationCheckbox = vibrationCheckbox;
+		cleanup.vibrationCheckbox = Make.Object("VibrationCheckbox", cleanup.transform).AddComponent<UICheckbox>();
 		
 		DisplaySub displaySub = Make.Object("DisplaySub", null).AddComponent<DisplaySub>();
 		displaySub.timeBetweenSpins = 6f;
@@ -52,6 +51,8 @@ public static class MenuLevel
 		ControlVolume options = Make.Object("Options", null).AddComponent<ControlVolume>();
 		options.musicSlider = Make.Slider(options.transform, "MusicSlider");
 		options.soundEffectsSlider = Make.Slider(options.transform, "SoundEffectsSlider");
+		options.musicSlider.functionName = "ChangeMusicVolume";
+		options.soundEffectsSlider.functionName = "ChangeSoundEffectsVolume";
 		
 		GameObject credits = Make.Hidden("Credits", null);
 		DisplayCredits displayCredits = credits.AddComponent<DisplayCredits>();

@@ -1,10 +1,11 @@
-// Stand-in for NGUI 2's controls (UISlider, UIScrollBar, UICheckbox, UIDraggablePanel): their values only;
-// the host's click sends what a tap or a drag would.
+// Stand-in for NGUI 2's controls (UISlider, UIScrollBar, UICheckbox, UIDraggablePanel): their values and the function
+// a slider or checkbox sends; the host's click moves them and sends what a tap or a drag would.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
 	public float sliderValue = 1f;
+	public string functionName = "OnSliderChange";
 }
 
 public class UIScrollBar : MonoBehaviour
@@ -15,6 +16,7 @@ public class UIScrollBar : MonoBehaviour
 public class UICheckbox : MonoBehaviour
 {
 	public bool isChecked = true;
+	public string functionName = "OnActivate";
 }
 
 public class UIDraggablePanel : MonoBehaviour

@@ -23,7 +23,15 @@ public class UISprite : UIWidget
 
 public class UIFilledSprite : UISprite
 {
-	public float fillAmount = 1f;
+	[SerializeField]
+	private float mFillAmount = 1f;
+
+	// Kept between 0 and 1, as NGUI does
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
 }
 
 public class UITexture : UIWidget
