@@ -1,14 +1,10 @@
-// Stand-in for NGUI 2's Localization: the text of a key from the loaded table, else the key itself.
-using System.Collections.Generic;
+// Stand-in for NGUI 2's Localization: the game ships no language file, so a key's text is the key itself, as NGUI
+// gives for a key it lacks.
 using UnityEngine;
 
 public class Localization : MonoBehaviour
 {
 	private static Localization mInstance;
-
-	// Lines of "key = text", as NGUI's language files are.
-	public string table = "";
-	private Dictionary<string, string> mDictionary;
 
 	public static Localization instance
 	{
@@ -30,17 +26,6 @@ public class Localization : MonoBehaviour
 
 	public string Get(string key)
 	{
-		if (mDictionary == null)
-		{
-			mDictionary = new Dictionary<string, string>();
-			foreach (string line in table.Split('\n'))
-			{
-				int split = line.IndexOf('=');
-				if (split > 0)
-					mDictionary[line.Substring(0, split).Trim()] = line.Substring(split + 1).Trim();
-			}
-		}
-		string text;
-		return mDictionary.TryGetValue(key, out text) ? text : key;
+		return key;
 	}
 }

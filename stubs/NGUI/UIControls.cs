@@ -19,7 +19,12 @@ public class UICheckbox : MonoBehaviour
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	public Vector3 startPosition;
+	private Vector3 startPosition;
+
+	void Awake()
+	{
+		startPosition = transform.localPosition;
+	}
 
 	// Back to where the panel's content started.
 	public void ResetPosition()

@@ -8,10 +8,8 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
 		Once = 1,
-		Loop = 2,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	public enum QueueMode
@@ -49,7 +47,6 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1f;
 		public int layer;
-		public float weight;
 		public bool enabled;
 		internal AnimationClip clip;
 		internal bool queued;
@@ -74,6 +71,7 @@ namespace UnityEngine
 		[NonSerialized]
 		private Dictionary<string, AnimationState> states;
 
+		// A state takes its clip's own name: the start adds each clip under that name, so newName is not kept.
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			clips.Add(clip);
@@ -134,7 +132,6 @@ namespace UnityEngine
 				state.time = 0f;
 			state.enabled = true;
 			state.queued = false;
-			state.weight = 1f;
 			return true;
 		}
 
@@ -221,8 +218,6 @@ namespace UnityEngine
 					state.time = length > 0f ? state.time % length : 0f;
 					Fire(state, 0f, state.time, false);
 				}
-				else if (state.clip.wrapMode == WrapMode.ClampForever)
-					state.time = length;
 				else
 				{
 					Stop(state);

@@ -19,8 +19,6 @@ namespace UnityEngine
 		public float time;
 		[System.NonSerialized]
 		public bool isPlaying;
-		[System.NonSerialized]
-		public AudioClip lastOneShot;
 
 		public void Play()
 		{
@@ -40,7 +38,6 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip)
 		{
-			lastOneShot = clip;
 		}
 	}
 }

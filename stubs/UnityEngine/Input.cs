@@ -5,19 +5,14 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
 		UpArrow,
-		DownArrow,
 		Space
 	}
 
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Stationary
 	}
 
 	public struct Touch
@@ -85,7 +80,7 @@ namespace UnityEngine
 		public static float GetAxis(string axisName)
 		{
 			if (axisName == "Vertical")
-				return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
+				return GetKey(KeyCode.UpArrow) ? 1f : 0f;
 			if (axisName == "Torpedo")
 				return GetKey(KeyCode.Space) ? 1f : 0f;
 			return 0f;

@@ -11,11 +11,8 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static int Vibrations { get; private set; }
-
 		public static void Vibrate()
 		{
-			Vibrations++;
 		}
 	}
 

@@ -9,23 +9,12 @@ namespace UnityEngine
 	{
 		Force,
 		Acceleration,
-		Impulse,
-		VelocityChange
+		Impulse
 	}
 
-	[Flags]
+	// The scripts only save and restore a body's constraints; nothing freezes one.
 	public enum RigidbodyConstraints
 	{
-		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezePosition = 14,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezeRotation = 112,
-		FreezeAll = 126
 	}
 
 	public class Rigidbody : Component
@@ -56,10 +45,8 @@ namespace UnityEngine
 				velocity += force * (dt / mass);
 			else if (mode == ForceMode.Acceleration)
 				velocity += force * dt;
-			else if (mode == ForceMode.Impulse)
-				velocity += force / mass;
 			else
-				velocity += force;
+				velocity += force / mass;
 		}
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
@@ -86,14 +73,6 @@ namespace UnityEngine
 				velocity += Physics.gravity * dt;
 			velocity *= Mathf.Clamp01(1f - drag * dt);
 			angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
-				velocity.x = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
-				velocity.y = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0)
-				velocity.z = 0f;
-			if ((constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation)
-				angularVelocity = Vector3.zero;
 			transform.position += velocity * dt;
 			if (angularVelocity != Vector3.zero)
 				transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
@@ -197,8 +176,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
 
 		public GameObject gameObject
 		{
@@ -282,8 +259,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					Send(a, "OnCollisionEnter", Hit(b, a));
-					Send(b, "OnCollisionEnter", Hit(a, b));
+					Send(a, "OnCollisionEnter", new Collision { collider = b });
+					Send(b, "OnCollisionEnter", new Collision { collider = a });
 				}
 			}
 		}
@@ -297,14 +274,6 @@ namespace UnityEngine
 			if (bodyA != null && bodyA == bodyB)
 				return false;
 			return a.isTrigger || b.isTrigger || bodyA != null || bodyB != null;
-		}
-
-		private static Collision Hit(Collider other, Collider self)
-		{
-			Rigidbody otherBody = other.attachedRigidbody;
-			Rigidbody selfBody = self.attachedRigidbody;
-			Vector3 relative = (otherBody != null ? otherBody.velocity : Vector3.zero) - (selfBody != null ? selfBody.velocity : Vector3.zero);
-			return new Collision { collider = other, rigidbody = otherBody, relativeVelocity = relative };
 		}
 
 		// The collider's object gets the message, and the object of its rigidbody when that is another.

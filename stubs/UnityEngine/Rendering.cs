@@ -4,10 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-	}
-
 	public class Material : Object
 	{
 		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
@@ -106,28 +102,17 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		[NonSerialized]
-		public bool isPlaying;
 
 		public void Play()
 		{
-			Play(true);
 		}
 
 		public void Play(bool withChildren)
 		{
-			isPlaying = true;
-			if (withChildren)
-				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
-					child.isPlaying = true;
 		}
 
 		public void Stop(bool withChildren)
 		{
-			isPlaying = false;
-			if (withChildren)
-				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
-					child.isPlaying = false;
 		}
 	}
 
@@ -139,6 +124,5 @@ namespace UnityEngine
 	public class GUITexture : Behaviour
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Texture texture;
 	}
 }

@@ -6,13 +6,11 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float frame)
 		{
 			frameCount++;
-			realtimeSinceStartup += frame;
 			deltaTime = frame * timeScale;
 			time += deltaTime;
 		}
@@ -22,7 +20,6 @@ namespace UnityEngine
 			time = 0f;
 			deltaTime = 0f;
 			timeScale = 1f;
-			realtimeSinceStartup = 0f;
 			frameCount = 0;
 		}
 	}
