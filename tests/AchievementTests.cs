@@ -22,14 +22,6 @@ public class AchievementTests
 		return folder;
 	}
 
-	private static void Frames (float seconds)
-	{
-		for(float end = Time.time + seconds; Time.time < end; )
-		{
-			Engine.Step();
-		}
-	}
-
 	//	Ten unlocked badges unlock LazyNuke while the save loads in the menu: its reward and popup come there
 	[Fact]
 	public void TenBadgesLoadedUnlockLazyNukeInTheMenu ()
@@ -63,12 +55,12 @@ public class AchievementTests
 		Assert.True(badges.GetAchievement("LazyNuke").unlocked);
 		Assert.Equal(300, PlayerManager.PlayerShells);
 		Assert.Equal("BADGE_DEFEATHAMMER", badges.achievementUnlockedName.text);
-		Frames(4.4f);
+		Start.Frames(4.4f);
 		Assert.Equal("BADGE_DEFEATHAMMER", badges.achievementUnlockedName.text);
-		Frames(0.2f);
+		Start.Frames(0.2f);
 		Assert.True(popup.active);
 		Assert.Equal("BADGE_LAZYNUKE", badges.achievementUnlockedName.text);
-		Frames(4.6f);
+		Start.Frames(4.6f);
 		Assert.False(popup.active);
 
 		badges.AddProgressToAchievement("BlowFish", 5f);

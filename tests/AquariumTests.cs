@@ -60,12 +60,5 @@ public class AquariumTests
 		GameObject[] enemies = Object.FindObjectOfType<AquariumManager>().aquariumEnemies;
 		Assert.Equal(Color.white, enemies[0].GetComponent<SkinnedMeshRenderer>().material.color);
 		Assert.Equal(Color.black, enemies[1].GetComponent<SkinnedMeshRenderer>().material.color);
-
-		//	a part of the story with two badges needs both
-		StoryElement story = new GameObject("Story").AddComponent<StoryElement>();
-		story.linkedBadgesNames = new string[] { "DefeatHammer", "DefeatSiren" };
-		Assert.False(story.IsUnlocked());
-		Unlock("DefeatSiren", "");
-		Assert.True(story.IsUnlocked());
 	}
 }

@@ -5,8 +5,6 @@ using Xunit;
 //	Job 13: the bonus cavern half way to the boss time
 public class CavernTests
 {
-	private const string IntoTheRun = "load \"Start Menu Paid\"\nwait 2\nload Game\n";
-
 	//	Frames (the start has quit), the sub's health kept up
 	private static void Run (float seconds)
 	{
@@ -26,7 +24,7 @@ public class CavernTests
 	public void ACavernComesHalfWayNothingSpawnsInItAndItsRocksBreakAndHurt ()
 	{
 		Random.seed = 13;
-		string output = Start.Run(Start.ReturningPlayer(0), IntoTheRun + "wait 5\nshow\n");
+		string output = Start.Run(Start.ReturningPlayer(0), Start.IntoTheRun + "wait 5\nshow\n");
 		Assert.Contains("player: position", output);
 		Assert.DoesNotContain("exception", output);
 		Run(50f);
@@ -74,7 +72,7 @@ public class CavernTests
 	[Fact]
 	public void NoCavernInTheFirstTimeIntro ()
 	{
-		Start.Run(Start.NewDataFolder(), IntoTheRun + "wait 70\n");
+		Start.Run(Start.NewDataFolder(), Start.IntoTheRun + "wait 70\n");
 		Assert.True(TutorialManager.Instance.FirstTimePlaying);
 		Assert.False(GameManager.PlayerInBonusZone || PropManager.instance.PlayerInCavern);
 	}

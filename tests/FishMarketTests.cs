@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -25,14 +24,6 @@ public class FishMarketTests
 	private static int Shells (string show)
 	{
 		return int.Parse(show.Substring(0, show.IndexOf('\n')));
-	}
-
-	private static void Steps (float seconds)
-	{
-		for(int i = 0; i < seconds * 60; i++)
-		{
-			Engine.Step();
-		}
 	}
 
 	[Fact]
@@ -94,14 +85,18 @@ public class FishMarketTests
 		Assert.All(PlayerManager.Upgrades.SubCharacters, character => Assert.True(character.isUnlocked));
 		Assert.Equal(5f, PlayerManager.Upgrades.WaterRingDurationBonus);
 
-		Powerup support = SpawnPowerups.Instance.spawnablePowerups.OfType<Powerup>().First(pickup => pickup.powerupType == Powerup.PowerupType.SupportBombardment);
-		typeof(Powerup).GetMethod("GiveEffect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(support, null);
+		//	a support pickup taken by the sub
+		Powerup support = SpawnPowerups.Instance.PowerupInstances.Select(pickup => pickup.GetComponent<Powerup>())
+			.First(pickup => pickup.powerupType == Powerup.PowerupType.SupportBombardment);
+		support.transform.position = sub.transform.position;
+		support.gameObject.SetActiveRecursively(true);
+		Start.Frames(0.1f);
 		PlayerSupport supportSub = Object.FindObjectsOfType(typeof(PlayerSupport)).Cast<PlayerSupport>().First(s => s.gameObject.active);
 		Assert.Equal(support.duration + sub.powerupDurationBonus + 5f, supportSub.timeToLive);
 
 		//	game over: single use items locked, their effect gone, permanent ones kept, also in the play-again run
 		sub.Damage(100, 0);
-		Steps(8f);
+		Start.Frames(8f);
 		Assert.True(GameManager.DisplayGameOver);
 		Assert.All(PlayerManager.FishMarket.Items, item => Assert.Equal(!item.singleUse, item.unlocked));
 		Assert.Equal(0, PlayerManager.Upgrades.MultiplierAtSpawn);
@@ -109,7 +104,7 @@ public class FishMarketTests
 		Assert.Equal(0f, PlayerManager.Upgrades.SupportDurationBonus);
 		Assert.Equal(2, PlayerManager.Upgrades.LevelBuffAtSpawn);
 		DisplayManager.Instance.gameOverPanel.GetComponentInChildren<RespawnPlayer>().gameObject.SendMessage("OnClick");
-		Steps(1f);
+		Start.Frames(1f);
 		Assert.Equal(2f, sub.timeBetweenDodges);
 		Assert.DoesNotContain("exception", output);
 

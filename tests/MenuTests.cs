@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -19,28 +18,15 @@ public class MenuTests
 		return output.Split(text).Length - 1;
 	}
 
-	//	Frames after the start has quit (Engine.Run stops once quit is asked)
-	private static void Frames (float seconds)
-	{
-		for(float end = Time.time + seconds; Time.time < end; )
-		{
-			Engine.Step();
-		}
-	}
-
 	private static GameObject Named (string name)
 	{
 		return Array.Find(UnityEngine.Object.FindObjectsOfType<GameObject>(), go => go.name == name);
 	}
 
-	private static string Bars (int sub)
-	{
-		UpgradesManager upgrades = PlayerManager.Upgrades;
-		Func<float, string> text = value => value.ToString("0.##", CultureInfo.InvariantCulture);
-		return "SpeedBar: value " + text(upgrades.DisplaySubSpeed(sub)) + "\nFireRateBar: value " + text(upgrades.DisplaySubFireRate(sub))
-			+ "\nHealthBar: value " + text(upgrades.DisplaySubHealth(sub)) + "\nDodgeBar: value " + text(upgrades.DisplaySubDodging(sub))
-			+ "\nSubNameLabel: " + upgrades.SubCharacters[sub].name;
-	}
+	//	The stat bars and name of three of the subs
+	private const string Warfare = "SpeedBar: value 0.86\nFireRateBar: value 1\nHealthBar: value 0.8\nDodgeBar: value 0.67\nSubNameLabel: Warfare";
+	private const string Bathysphere = "SpeedBar: value 0.86\nFireRateBar: value 0.75\nHealthBar: value 0.6\nDodgeBar: value 0.67\nSubNameLabel: Bathysphere";
+	private const string Tank = "SpeedBar: value 0.71\nFireRateBar: value 0.6\nHealthBar: value 1\nDodgeBar: value 0.5\nSubNameLabel: Tank";
 
 	//	The gate closes the splash on its first frame, so the fade is checked on the splash's logo alone
 	[Fact]
@@ -103,10 +89,10 @@ public class MenuTests
 		Named("PlayButton").SendMessage("OnClick");
 		Transform story = Named("PlayStoryLabel").transform;
 		Assert.Null(Named("ShellsSprite"));
-		Frames(3f);
+		Start.Frames(3f);
 		Assert.True(music.volume >= PlayerManager.MusicVolume);
 		Assert.Equal("Start Menu Paid", Application.loadedLevelName);
-		Frames(2.2f);
+		Start.Frames(2.2f);
 
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.InRange(story.position.y, 6f, 6.1f);
@@ -121,13 +107,13 @@ public class MenuTests
 			+ "click TankUnlocker\nclick BuyButton\nclick BuyButton ConfirmPurchase\nclick SubSelection moveLeft\nwait 1\nclick SubSelection moveRight\nwait 1\nshow\n");
 		string[] shows = Shows(output);
 
-		Assert.Contains(Bars(3), shows[0]);
+		Assert.Contains(Warfare, shows[0]);
 		Assert.DoesNotContain("PlayButtonLabel", shows[0]);
-		Assert.Contains(Bars(0), shows[1]);
+		Assert.Contains(Bathysphere, shows[1]);
 		Assert.Contains("PlayButtonLabel", shows[1]);
-		Assert.Contains(Bars(1), shows[2]);
+		Assert.Contains(Tank, shows[2]);
 		Assert.DoesNotContain("PlayButtonLabel", shows[2]);
-		Assert.Contains(Bars(1), shows[3]);
+		Assert.Contains(Tank, shows[3]);
 		Assert.Contains("PlayButtonLabel", shows[3]);
 		Assert.Equal(1, PlayerManager.SelectedCharacterIndex);
 		Assert.DoesNotContain("exception", output);

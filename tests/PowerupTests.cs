@@ -5,31 +5,6 @@ using Xunit;
 //	Job 11: the pickups, the rewards and the shells
 public class PowerupTests
 {
-	//	The game level on its own for a returning player; between its Awake and its Start the pickups get these weights
-	private static SpawnPowerups StartRun (params float[] weights)
-	{
-		Random.seed = 11;
-		Start.Fresh(Start.ReturningPlayer(0));
-		Program.RegisterLevels();
-		Engine.LoadLevel("Game");
-		Engine.Step();
-		for(int i = 0; i < weights.Length; i++)
-		{
-			SpawnPowerups.Instance.spawnablePowerups[i].spawnWeight = weights[i];
-		}
-		Engine.Step();
-		return SpawnPowerups.Instance;
-	}
-
-	//	Frames, also once the start has quit
-	private static void Run (float seconds)
-	{
-		for(int i = 0; i < seconds * 60; i++)
-		{
-			Engine.Step();
-		}
-	}
-
 	private static GameObject Alive (SpawnPowerups spawner)
 	{
 		return spawner.PowerupInstances.SingleOrDefault(pickup => pickup.active);
@@ -57,7 +32,7 @@ public class PowerupTests
 	private static void Touch (Vector3 position)
 	{
 		GameManager.PlayerTransform.position = position;
-		Run(0.1f);
+		Start.Frames(0.1f);
 	}
 
 	[Fact]
@@ -104,7 +79,7 @@ public class PowerupTests
 		Assert.True(PlayerManager.PlayerShells > 0);
 
 		//	each for its time
-		Run(10f);
+		Start.Frames(10f);
 		Assert.Equal("Torpedo", sub.primaryWeaponKey);
 		Assert.False(GameManager.MoveShellsTowardsPlayer);
 		Assert.DoesNotContain(Object.FindObjectsOfType<Ring>(), ring => ring.gameObject.active);
@@ -115,10 +90,18 @@ public class PowerupTests
 	public void PickupsComeByTheirWeightsNeverTwiceAndNotWhileOneIsAlive ()
 	{
 		//	only the level up and the shell magnet weigh anything, so they take turns; none comes while one is alive
-		SpawnPowerups spawner = StartRun(1f, 0f, 0f, 0f, 1f, 0f);
+		float[] weights = { 1f, 0f, 0f, 0f, 1f, 0f };
+		Start.Game(11, () =>
+		{
+			for(int i = 0; i < weights.Length; i++)
+			{
+				SpawnPowerups.Instance.spawnablePowerups[i].spawnWeight = weights[i];
+			}
+		});
+		SpawnPowerups spawner = SpawnPowerups.Instance;
 		GameObject alive = Next(spawner, 17f);
 		alive.transform.position += Vector3.forward * 200f;
-		Run(17f);
+		Start.Frames(17f);
 		Assert.Same(alive, Alive(spawner));
 		alive.GetComponent<Powerup>().ResetPowerup();
 		GameObject next = Next(spawner, 17f);
@@ -129,21 +112,22 @@ public class PowerupTests
 	[Fact]
 	public void TheJellyfishCountsOffOnceByAndShotLeavesItsPowerup ()
 	{
-		SpawnPowerups spawner = StartRun();
+		Start.Game(11);
+		SpawnPowerups spawner = SpawnPowerups.Instance;
 		spawner.StopAllCoroutines();
 		GameObject jellyFish = spawner.PowerupInstances[spawner.jellyFishIndex];
 		Vector3 ahead = new Vector3(0f, -2f, 25f);
 
 		Spawn(jellyFish, GameManager.PlayerTransform.position + ahead);
-		Run(1.2f);
+		Start.Frames(1.2f);
 		Assert.True(jellyFish.active);
-		Run(10f);
+		Start.Frames(10f);
 		Assert.False(jellyFish.active);
 		Assert.Equal(0, GameManager.PowerupsAlive);
 
 		Spawn(jellyFish, GameManager.PlayerTransform.position + ahead);
 		jellyFish.GetComponent<JellyFish>().Damage(3, 0);
-		Run(1.2f);
+		Start.Frames(1.2f);
 		Assert.False(jellyFish.active);
 		Powerup special = Object.FindObjectsOfType<Powerup>().Single(powerup => powerup.gameObject.active);
 		Assert.Equal(Powerup.PowerupType.SpecialTorpedo, special.powerupType);
@@ -156,11 +140,11 @@ public class PowerupTests
 	[Fact]
 	public void TheLevelThreeUpgradeRewardsAndRedShells ()
 	{
-		SpawnPowerups spawner = StartRun();
-		PlayerSub sub = GameManager.PlayerCharacter;
+		PlayerSub sub = Start.Game(11);
+		SpawnPowerups spawner = SpawnPowerups.Instance;
 		sub.Level = 2;
 		spawner.percentageToLevelThreeUpgrade = 100;
-		Run(15.5f);
+		Start.Frames(15.5f);
 		Assert.True(spawner.levelThreeUpgrade.active);
 		Touch(spawner.levelThreeUpgrade.transform.position);
 		Assert.Equal(3, sub.Level);

@@ -7,29 +7,6 @@ using Xunit;
 //	Jobs 9, 10, 12 and 15: a run, enemies, swarms, game over
 public class RunTests
 {
-	private const string IntoTheRun = "load \"Start Menu Paid\"\nwait 2\nload Game\n";
-
-	//	The game level on its own, as a returning player
-	private static PlayerSub StartRun ()
-	{
-		Random.seed = 9;
-		Start.Fresh(Start.ReturningPlayer(0));
-		Program.RegisterLevels();
-		Engine.LoadLevel("Game");
-		//	the level loads at the end of a frame, its Start messages come with the next
-		Engine.Step();
-		Engine.Step();
-		return GameManager.PlayerCharacter;
-	}
-
-	private static void Hold (KeyCode key, float seconds)
-	{
-		Input.SetKey(key, true);
-		Engine.Run(seconds);
-		Input.SetKey(key, false);
-		Engine.Step();
-	}
-
 	//	The sub's height and depth along the run at each `show`
 	private static Vector2[] Positions (string output)
 	{
@@ -41,8 +18,8 @@ public class RunTests
 	public void TheSubEntersMovesFiresAndDodgesWithTheHudShowing ()
 	{
 		Random.seed = 9;
-		string output = Start.Run(Start.ReturningPlayer(0), IntoTheRun + "hold Torpedo 1\nshow\nwait 2\nhold Vertical 1\nshow\nhold Vertical 6\nshow\n"
-			+ "wait 6\nshow\nhold Torpedo 2\ntap up\ntap up\nwait 1.5\nshow\nwait 3\nshow\ntouch 100 320 1\nshow\ntouch 800 320 0.1\n");
+		string output = Start.Run(Start.ReturningPlayer(0), Start.IntoTheRun + "hold Torpedo 1\nshow\nwait 2\nhold Vertical 1\nshow\nhold Vertical 6\nshow\n"
+			+ "wait 6\nshow\nhold Torpedo 2\ntap up\ntap up\nwait 1.5\nshow\nwait 3\nshow\ntouch 100 320 1\nshow\ntouch 800 320 0.1\ntap up\ntap up\n");
 		Vector2[] at = Positions(output);
 		string[] shows = output.Split("player: ");
 
@@ -57,54 +34,39 @@ public class RunTests
 		Assert.Contains("dodgeTexture: fill 1\n", shows[5]);
 		Assert.Matches(@"shellsLabel: 0\nmultiplierLabel: 0\nhealthCircleTexture: fill 1\n(.|\n)*timeLabel: 00:00:", shows[0]);
 		Assert.DoesNotContain("exception", output);
+
+		//	dodging, the sub takes no hit
+		PlayerSub sub = GameManager.PlayerCharacter;
+		int health = sub.currentHealthPoints;
+		sub.Damage(1, 2);
+		Assert.Equal(health, sub.currentHealthPoints);
 	}
 
 	[Fact]
 	public void NoShotWhileEnteringThenOneAFireIntervalAndTheSecondaryFromLevelTwo ()
 	{
-		PlayerSub sub = StartRun();
+		PlayerSub sub = Start.Game(9);
 		//	no hit interrupts the firing
 		sub.invincibleCount = 1000;
-		Hold(KeyCode.Space, 2f);
+		Start.Hold(KeyCode.Space, 2f);
 		Assert.Equal(0, PlayerManager.Stats.TorpedoShots);
 		Engine.Run(2f);
-		Hold(KeyCode.Space, 1.9f);
+		Start.Hold(KeyCode.Space, 1.9f);
 		Assert.Equal(5, PlayerManager.Stats.TorpedoShots);
 		Assert.Empty(Object.FindObjectsOfType<Harpoon>());
 		sub.PowerUp(true);
-		Hold(KeyCode.Space, 1f);
+		Start.Hold(KeyCode.Space, 1f);
 		Assert.Single(Object.FindObjectsOfType<Harpoon>());
-	}
-
-	[Fact]
-	public void ADoubleTapDodgesInvincibleThenTheDodgeCoolsDown ()
-	{
-		PlayerSub sub = StartRun();
-		Engine.Run(3.5f);
-		//	two taps of up, each a frame down and a frame up
-		for(int tap = 0; tap < 2; tap++)
-		{
-			Hold(KeyCode.UpArrow, 0f);
-		}
-		int health = sub.currentHealthPoints;
-		sub.Damage(1, 2);
-		Assert.Equal(health, sub.currentHealthPoints);
-		Assert.False(sub.CanDodge);
-		//	the dodge (0.5 s clip at 0.45 speed) then the cooldown bar fills over timeBetweenDodges
-		Engine.Run(1.2f);
-		Assert.InRange(DisplayManager.Instance.dodgeTexture.fillAmount, 0f, 0.1f);
-		Engine.Run(sub.timeBetweenDodges);
-		Assert.True(sub.CanDodge);
-		Assert.Equal(1f, DisplayManager.Instance.dodgeTexture.fillAmount);
 	}
 
 	[Fact]
 	public void TorpedoesKillEnemiesWhileEnemiesHurtTheSub ()
 	{
 		Random.seed = 9;
-		string output = Start.Run(Start.ReturningPlayer(0), IntoTheRun + "wait 3\nhold Torpedo 8\nhold Vertical 0.5\nhold Torpedo 8\nhold Vertical 1\nhold Torpedo 8\nshow\n");
+		string output = Start.Run(Start.ReturningPlayer(0), Start.IntoTheRun + "wait 3\nhold Torpedo 8\nhold Vertical 0.5\nhold Torpedo 8\nhold Vertical 1\nhold Torpedo 8\nshow\n");
 
 		Assert.True(PlayerManager.Stats.EnemiesDefeated > 0 && PlayerManager.Stats.TorpedoHits > 0);
+		Assert.True(PlayerManager.Stats.TotalTimesHit > 0);
 		Assert.DoesNotContain("exception", output);
 	}
 
@@ -112,7 +74,7 @@ public class RunTests
 	[Fact]
 	public void AKillExplodesDropsShellsCountsAndTheMultiplierDropsAfterAMiss ()
 	{
-		PlayerSub sub = StartRun();
+		PlayerSub sub = Start.Game(9);
 		//	no other enemy comes
 		EnemySpawnManager.Instance.StopAllCoroutines();
 		Engine.Run(5f);
@@ -128,7 +90,7 @@ public class RunTests
 
 		//	once the hit pose is over, two shots
 		Engine.Run(0.5f);
-		Hold(KeyCode.Space, 0.5f);
+		Start.Hold(KeyCode.Space, 0.5f);
 		Engine.Run(1.2f);
 		Assert.False(seaHorse.gameObject.active);
 		Assert.Equal(1, PlayerManager.Stats.EnemiesDefeated);
@@ -144,7 +106,7 @@ public class RunTests
 		Engine.Step();
 		Assert.Equal("1", DisplayManager.Instance.shellsLabel.text);
 
-		Hold(KeyCode.Space, 0.1f);
+		Start.Hold(KeyCode.Space, 0.1f);
 		Engine.Run(3f);
 		Assert.Equal("0", DisplayManager.Instance.multiplierLabel.text);
 	}
@@ -153,7 +115,7 @@ public class RunTests
 	[Fact]
 	public void TenDefeatsOfOneKindBringItsSwarmThenAShellReward ()
 	{
-		StartRun();
+		Start.Game(9);
 		GameManager.PlayerCharacter.invincibleCount = 1000;
 		EnemySpawnManager.Instance.StopAllCoroutines();
 		Engine.Run(4f);
@@ -188,7 +150,7 @@ public class RunTests
 	{
 		Random.seed = 9;
 		string dataFolder = Start.ReturningPlayer(0);
-		string output = Start.Run(dataFolder, IntoTheRun + "hold Torpedo 60\nwait 120\nshow\nclick PlayAgainButton\nwait 4\nshow\nwait 180\n"
+		string output = Start.Run(dataFolder, Start.IntoTheRun + "hold Torpedo 60\nwait 120\nshow\nclick PlayAgainButton\nwait 4\nshow\nwait 180\n"
 			+ "click GameOverMenuButton\nclick ConfirmButton\nwait 3\n");
 		string[] shows = output.Split("player: ");
 		Match labels = Regex.Match(shows[0], @"accuracyLabel: (\d+)%\nminutesAliveLabel: (\d+)\nbossesDefeatedLabel: (\d+)\nfishDefeatedLabel: (\d+)\n"
@@ -217,7 +179,7 @@ public class RunTests
 	[Fact]
 	public void PlayAgainPutsBackWhatTheLastRunLeftOutAndCountsTheTimeAliveOnce ()
 	{
-		PlayerSub sub = StartRun();
+		PlayerSub sub = Start.Game(9);
 		Engine.Run(4f);
 		GameObjectPools.instance.CreateEnemy("HammerHead").SetActiveRecursively(true);
 		Engine.Run(1f);

@@ -11,6 +11,8 @@ using Xunit;
 //	the program in this process: the engine and the game's statics are set back, the data folder is kept.
 public static class Start
 {
+	//	From behind the gate into the game level
+	public const string IntoTheRun = "load \"Start Menu Paid\"\nwait 2\nload Game\n";
 	private static Dictionary<FieldInfo, object> initialStatics;
 
 	public static string NewDataFolder ()
@@ -47,6 +49,42 @@ public static class Start
 		PlayerManager.PlayerShells = shells;
 		PlayerManager.Settings.SaveSettings();
 		return dataFolder;
+	}
+
+	//	The game level on its own for a returning player, up to its first frame; beforeStart comes between its Awake and
+	//	Start messages
+	public static PlayerSub Game (int seed, Action beforeStart = null)
+	{
+		UnityEngine.Random.seed = seed;
+		Fresh(ReturningPlayer(0));
+		Program.RegisterLevels();
+		Engine.LoadLevel("Game");
+		//	the level loads at the end of a frame, its Start messages come with the next
+		Engine.Step();
+		if(beforeStart != null)
+		{
+			beforeStart();
+		}
+		Engine.Step();
+		return GameManager.PlayerCharacter;
+	}
+
+	//	Frames, also once the start has quit (Engine.Run stops then)
+	public static void Frames (float seconds)
+	{
+		for(int i = 0; i < seconds * 60; i++)
+		{
+			Engine.Step();
+		}
+	}
+
+	//	A key held for some seconds, then a frame with it up
+	public static void Hold (KeyCode key, float seconds)
+	{
+		Input.SetKey(key, true);
+		Engine.Run(seconds);
+		Input.SetKey(key, false);
+		Engine.Step();
 	}
 
 	//	A new process would start with every static at its first value

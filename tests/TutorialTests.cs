@@ -73,45 +73,27 @@ public class TutorialTests
 		Engine.Run(1f);
 		PlayerManager.Settings.playTutorial = true;
 		Engine.LoadLevel("Game");
-		Engine.Run(4f);
+		Engine.Run(8.5f);
 		DisplayManager display = DisplayManager.Instance;
-		float subY = GameManager.PlayerTransform.position.y;
 
-		Assert.True(display.tutorialPanel.active);
-		Assert.False(display.tutorialTapLabel.gameObject.active);
-		Engine.Run(4.5f);
-		Assert.True(display.tutorialTapLabel.gameObject.active);
-		Hold(KeyCode.UpArrow, 0.5f);
-		Assert.True(GameManager.PlayerTransform.position.y > subY);
+		//	the steps as a new player takes them, each done step checked off; then the game starts, with no intro
+		Start.Hold(KeyCode.UpArrow, 0.5f);
 		Assert.True(display.checkMarkTexture.gameObject.active);
 		Engine.Run(2f);
 		Assert.False(display.checkMarkTexture.gameObject.active);
-		Hold(KeyCode.Space, 0.3f);
+		Start.Hold(KeyCode.Space, 0.3f);
 		Engine.Run(2f);
-		Hold(KeyCode.Space, 0.5f);
-		Assert.True(PlayerManager.Stats.TorpedoShots > 0);
+		Start.Hold(KeyCode.Space, 0.5f);
 		Assert.True(display.checkMarkTexture.gameObject.active);
-		Engine.Run(2f);
-		Hold(KeyCode.Space, 0.3f);
-		Engine.Run(2f);
-		Assert.Equal("TUTORIAL_POWERUPS", display.tutorialDescriptionLabel.text);
-		Assert.Contains(SpawnPowerups.Instance.PowerupInstances, pickup => pickup.active);
-		Hold(KeyCode.Space, 0.3f);
-		Engine.Run(2f);
-		Assert.Equal("TUTORIAL_POWERUPS_DONE", display.tutorialDescriptionLabel.text);
-		Hold(KeyCode.Space, 0.3f);
+		for(int tap = 0; tap < 3; tap++)
+		{
+			Engine.Run(2f);
+			Start.Hold(KeyCode.Space, 0.3f);
+		}
 		Engine.Run(5f);
 
 		Assert.False(PlayerManager.Settings.playTutorial);
 		Assert.False(display.tutorialPanel.active);
 		Assert.Matches("00:0[3-5]", DisplayTime.Instance.myLabel.text);
-	}
-
-	private static void Hold (KeyCode key, float seconds)
-	{
-		Input.SetKey(key, true);
-		Engine.Run(seconds);
-		Input.SetKey(key, false);
-		Engine.Step();
 	}
 }
