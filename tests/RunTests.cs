@@ -109,6 +109,21 @@ public class RunTests
 		Start.Hold(KeyCode.Space, 0.1f);
 		Engine.Run(3f);
 		Assert.Equal("0", DisplayManager.Instance.multiplierLabel.text);
+
+		//	a Mine and a BlowFish shot down each count one kill and one step of their badge, and no defeat by them
+		sub.invincibleCount = 1000;
+		foreach(string name in new string[] { "Mine", "BlowFish" })
+		{
+			Enemy enemy = GameObjectPools.instance.CreateEnemy(name).GetComponent<Enemy>();
+			enemy.gameObject.SetActiveRecursively(true);
+			enemy.transform.position = sub.transform.position + new Vector3(0f, 0f, 20f);
+			Start.Hold(KeyCode.Space, 2f);
+			Engine.Run(2f);
+			Assert.False(enemy.gameObject.active);
+			Assert.Equal(1, PlayerManager.Stats.EnemyDefeatedDictionary[enemy.CharacterNumber]);
+			Assert.Equal(0, PlayerManager.Stats.PlayerDefeatedDictionary[enemy.CharacterNumber]);
+			Assert.Equal(1f, PlayerManager.Achievements.GetAchievement(name).progress);
+		}
 	}
 
 	//	Ten Mines defeated by the sub bring their swarm

@@ -9,11 +9,12 @@ public class TutorialTests
 	private const string Tutorial = "load \"Start Menu Paid\"\nwait 3\nload Game\nwait 4\nshow\nhold Vertical 0.5\nwait 5\nshow\nhold Vertical 0.3\nwait 3\nshow\n"
 		+ "hold Torpedo 0.5\nwait 4\nshow\nhold Torpedo 0.3\nwait 3\nshow\nhold Torpedo 0.3\nwait 6\nshow\nhold Vertical 0.5\n";
 
+	//	Paused and resumed at the torpedo alert, the intro shows the tutorial panel again: the run hides it
 	[Fact]
 	public void ANewPlayerGoesThroughTheTutorialAndTheIntroIntoTheRun ()
 	{
 		string output = Start.Run(Start.NewDataFolder(), Tutorial
-			+ "hold Vertical 14\nwait 4\nshow\nhold Torpedo 1\nhold Vertical 1.1\nhold Torpedo 0.1\nwait 3\nshow\n");
+			+ "hold Vertical 14\nwait 4\nshow\nclick PauseButton\nclick PauseButton\nhold Torpedo 1\nhold Vertical 1.1\nhold Torpedo 0.1\nwait 3\nshow\n");
 		string[] shows = output.Split("player: ");
 		string[] messages = Regex.Matches(output, "tutorialDescriptionLabel: (.*)").Select(m => m.Groups[1].Value).ToArray();
 

@@ -123,21 +123,18 @@ public class GameManager : MonoBehaviour
 		//	Resuming from a pause at the torpedo alert shows these buttons too: they end the first-time intro then
 		if(TutorialManager.Instance.FirstTimePlaying)
 		{
-			StartGameFromFirstTime();
+			TutorialManager.Instance.FirstTimePlaying = false;
+			TutorialManager.Instance.TutorialSpriteStatus(false);
+			firstTimeTutorial.gameObject.SetActiveRecursively(false);
 		}
-		else
-		{
-			RestartRun();
-		}
+
+		RestartRun();
 	}
 
+	//	The torpedo alert sets playTutorial, so a pause there brings the tutorial panel back: it ends as the tutorial does
 	public static void StartGameFromFirstTime ()
 	{
-		TutorialManager.Instance.FirstTimePlaying = false;
-		TutorialManager.Instance.TutorialSpriteStatus(false);
-		PlayerManager.Settings.playTutorial = false;
-		Instance.firstTimeTutorial.gameObject.SetActiveRecursively(false);
-		Instance.RestartRun();
+		Instance.StartGameFromTutorial();
 	}
 
 	public static void ReturnToMainMenu ()

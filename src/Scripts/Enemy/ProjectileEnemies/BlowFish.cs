@@ -72,7 +72,6 @@ public class BlowFish : ProjectileEnemy
             {
                 MyAnimation.Play("basic_hit_death_pose");
                 StartCoroutine(DeathAnimation(MyAnimation["basic_hit_death_pose"].length));
-                PlayerManager.Achievements.AddProgressToAchievement("BlowFish", 1);
             }
             else //formLevel = 2
             {

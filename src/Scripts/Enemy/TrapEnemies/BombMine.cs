@@ -38,8 +38,7 @@ public class BombMine : Enemy
         }
         else if (other.gameObject.layer == 13 || other.gameObject.layer == 21)
         {
-            PlayerManager.Achievements.AddProgressToAchievement(CharacterName, 1);
-            PlayerManager.Stats.DefeatedByEnemy(CharacterNumber);
+            // the torpedo's hit is counted by Enemy.OnDefeated
         }
         else if (other.gameObject.layer == 9)
         {
