@@ -211,5 +211,15 @@ public class RunTests
 		//	the health circle fills up again as the sub comes in
 		Engine.Run(4f);
 		Assert.Equal(1f, DisplayManager.Instance.healthCircleTexture.fillAmount);
+
+		//	the way to the menu after a game over saves the run as counted
+		sub.Damage(sub.currentHealthPoints, 11);
+		Engine.Run(3f);
+		float counted = PlayerManager.Stats.TotalPlayTime;
+		PauseManager pause = (PauseManager)Object.FindObjectOfType(typeof(PauseManager));
+		pause.DisplayReturnToMainMenuPopup();
+		pause.ConfirmQuit();
+		Assert.True(counted > 60f + 6f);
+		Assert.Equal(counted, PlayerManager.Stats.TotalPlayTime);
 	}
 }

@@ -139,9 +139,9 @@ public class GameManager : MonoBehaviour
 
 	public static void ReturnToMainMenu ()
 	{
+		SaveRunLeftFromPause();
 		ResetGameStatics();
 		GameObjectPools.DoneLoading = false;
-		SaveRunLeftFromPause();
 	}
 
 	//	Quitting from the pause menu
@@ -153,11 +153,12 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	//	The pause menu's exits end the run as a game over does: its single use items spent and, unless it was the tutorial or the first-time intro, its time saved
+	//	The pause menu's exits end the run as a game over does: its single use items spent and, unless it was the tutorial,
+	//	the first-time intro or already over, its time saved
 	private static void SaveRunLeftFromPause ()
 	{
 		LockSingleUseItems();
-		if(!PlayerManager.Settings.playTutorial && !TutorialManager.Instance.FirstTimePlaying)
+		if(!DisplayGameOver && !PlayerManager.Settings.playTutorial && !TutorialManager.Instance.FirstTimePlaying)
 		{
 			PlayerManager.Stats.UpdateTimeStats(Time.time - Instance.runStartTime);
 			PlayerManager.Settings.SaveSettings();
