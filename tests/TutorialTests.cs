@@ -14,7 +14,7 @@ public class TutorialTests
 	public void ANewPlayerGoesThroughTheTutorialAndTheIntroIntoTheRun ()
 	{
 		string output = Start.Run(Start.NewDataFolder(), Tutorial
-			+ "hold Vertical 14\nwait 4\nshow\nclick PauseButton\nclick PauseButton\nhold Torpedo 1\nhold Vertical 1.1\nhold Torpedo 3\nwait 3\nshow\nhold Torpedo 1\n");
+			+ "hold Vertical 14\nwait 4\nshow\nclick PauseButton\nclick PauseButton\nhold Torpedo 1\nhold Vertical 1.1\nhold Torpedo 3\nshow\nwait 3\nhold Torpedo 1\n");
 		string[] shows = output.Split("player: ");
 		string[] messages = Regex.Matches(output, "tutorialDescriptionLabel: (.*)").Select(m => m.Groups[1].Value).ToArray();
 
@@ -23,7 +23,7 @@ public class TutorialTests
 		Assert.DoesNotContain("tutorialTapLabel", shows[4]);
 		Assert.Contains("timeLabel: \n", shows[6]);
 		Assert.Matches(@"position \(2\.0, -?[0-9.]+, 7[5-9]\.[0-9]\) health 3", shows[7]);
-		Assert.Matches("timeLabel: 00:0[1-5]", shows[7]);
+		Assert.Matches("timeLabel: 00:0[1-3]", shows[7]);
 		Assert.DoesNotContain("tutorialDescriptionLabel", shows[7]);
 		Assert.DoesNotContain("exception", output);
 		Assert.False(TutorialManager.Instance.FirstTimePlaying);
