@@ -164,7 +164,10 @@ public class SubSelection : MonoBehaviour
             yield return null;
         }
         
-        if (deactivate)
+        myTransform.position = target;
+        
+        //a sub brought back before it went off is the selected one again, so it stays on show
+        if (deactivate && myTransform.gameObject != subs[PlayerManager.SelectedCharacterIndex])
         {
             myTransform.gameObject.SetActiveRecursively(false);
         }

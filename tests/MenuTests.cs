@@ -119,6 +119,18 @@ public class MenuTests
 		Assert.DoesNotContain("exception", output);
 	}
 
+	//	Turned back before the first sub has gone off: it is the selected one again and stays on show
+	[Fact]
+	public void SubSelectionTurnedBackMidMoveKeepsTheSubOnShow ()
+	{
+		Start.Run(Start.NewDataFolder(), Menu + "click StoryScreen\nclick SubSelection moveRight\nwait 0.2\nclick SubSelection moveLeft\nwait 1\n");
+		SubSelection selection = UnityEngine.Object.FindObjectOfType<SubSelection>();
+
+		Assert.Equal(0, PlayerManager.SelectedCharacterIndex);
+		Assert.True(selection.subs[0].active);
+		Assert.False(selection.subs[1].active);
+	}
+
 	[Fact]
 	public void OptionsAreKeptCreditsScrollAndQuitAsksFirst ()
 	{
