@@ -20,17 +20,19 @@ public class Settings : MonoBehaviour
 	
 	private void Awake ()
 	{
+		path = Application.persistentDataPath + "/" + FILE_NAME;
+		
 		if(!loadedSettings)
 		{
-			path = Application.persistentDataPath + "/" + FILE_NAME;
 			PlayerSettings loadedStats = new PlayerSettings();
 			
 			if(File.Exists(path))
 			{
-				FileStream stream = File.Open(path, FileMode.Open);
-				BinaryFormatter formatter = new BinaryFormatter();
-				loadedStats = (PlayerSettings)formatter.Deserialize(stream);
-				stream.Close();
+				using(FileStream stream = File.Open(path, FileMode.Open))
+				{
+					BinaryFormatter formatter = new BinaryFormatter();
+					loadedStats = (PlayerSettings)formatter.Deserialize(stream);
+				}
 			}
 			
 			PlayerManager.Stats.TotalPlayTime = loadedStats.totalPlayTimeProgress;
