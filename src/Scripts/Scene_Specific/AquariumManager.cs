@@ -128,7 +128,7 @@ public class AquariumManager : MonoBehaviour
 
             canMove = false;
             StartCoroutine(MoveToNewPosition(currentlySelectedObject.transform.position, leftObjectPosition, currentlySelectedObject.transform, false));
-            StartCoroutine(MoveToNewPosition(subToShow.transform.position, initialSubPosition, subToShow.transform, true));
+            StartCoroutine(MoveToNewPosition(subToShow.transform.position, initialSubPosition + PlayerManager.Upgrades.SubAquariumDescriptions[0].displayCorrectionVector, subToShow.transform, true));
             SetObjectForDisplay(PlayerManager.Upgrades.SubAquariumDescriptions[0]);
 
             currentlySelectedObject = subSelection.subs[0];

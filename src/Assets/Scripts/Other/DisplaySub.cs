@@ -94,7 +94,7 @@ public class DisplaySub : MonoBehaviour
                 break;
             }
         }
-        while (originalRotationDegrees <= transform.eulerAngles.y);
+        while ((transform.eulerAngles.y - originalRotationDegrees + 360f) % 360f < 180f);
 
         do
         {
@@ -107,7 +107,7 @@ public class DisplaySub : MonoBehaviour
                 break;
             }
         }
-        while (originalRotationDegrees >= transform.eulerAngles.y);
+        while ((transform.eulerAngles.y - originalRotationDegrees + 360f) % 360f >= 180f);
 
         transform.rotation = originalRotation;
         spinning = false;

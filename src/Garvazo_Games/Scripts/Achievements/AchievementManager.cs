@@ -73,14 +73,13 @@ public class AchievementManager : MonoBehaviour
 			if(!achievement.unlocked){
 				Unlock(achievement);	
 				achievement.progress = achievement.progressNeeded;
-				AddProgressToAchievement("LazyNuke", 1f);
 				return true;
 			}
 		}	
 		return false;
 	}
 	
-	// unlock then display it
+	// unlock then display it, counting it toward the LazyNuke achievement however it was unlocked
 	void Unlock(Achievement ach)
 	{
 		ach.unlocked = true;
@@ -102,6 +101,7 @@ public class AchievementManager : MonoBehaviour
 		}
 		
 		audio.PlayOneShot(achievementUnlockSound);
+		AddProgressToAchievement("LazyNuke", 1f);
 	}
 	
 	// pop up panel
