@@ -59,6 +59,22 @@ public class RunTests
 		Assert.Single(Object.FindObjectsOfType<Harpoon>());
 	}
 
+	//	Sped up threefold, the sub passes floor after floor: the next is laid ahead before the sub leaves the last
+	[Fact]
+	public void TheOceanFloorLiesUnderTheSubAllAlongTheRun ()
+	{
+		PlayerSub sub = Start.Game(9);
+		sub.invincibleCount = 1000;
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		for(int i = 0; i < 90 * 60; i++)
+		{
+			sub.transform.position += new Vector3(0f, 0f, 10f / 60f);
+			Engine.Step();
+			float z = sub.transform.position.z;
+			Assert.Contains(Object.FindObjectsOfType<HeightmapGenerator>(), floor => floor.gameObject.active && floor.transform.position.z <= z && z <= floor.transform.position.z + floor.size.x);
+		}
+	}
+
 	[Fact]
 	public void TorpedoesKillEnemiesWhileEnemiesHurtTheSub ()
 	{

@@ -263,7 +263,7 @@ public class PropManager : MonoBehaviour
 
 			if(oceanFloorInstance.active)
 			{
-				float percentage = GameManager.PlayerTransform.position.z / (oceanFloorTransform.position.z + oceanFloorWidth);
+				float percentage = (GameManager.PlayerTransform.position.z - oceanFloorTransform.position.z) / oceanFloorWidth;
 				
 				if(percentage >= 0.7f)
 				{
@@ -278,7 +278,7 @@ public class PropManager : MonoBehaviour
 			}
 			else if(oceanFloorAttachmentInstance.active)
 			{
-				float percentage = GameManager.PlayerTransform.position.z / (oceanFloorAttachmentTransform.position.z + oceanFloorWidth);
+				float percentage = (GameManager.PlayerTransform.position.z - oceanFloorAttachmentTransform.position.z) / oceanFloorWidth;
 				
 				if(percentage >= 0.7f)
 				{
