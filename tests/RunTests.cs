@@ -59,6 +59,35 @@ public class RunTests
 		Assert.Single(Object.FindObjectsOfType<Harpoon>());
 	}
 
+	//	The tutorial's end restarts the controller and the intro's death has the sub enter again, each while it runs:
+	//	right after a shot or in a dodge, the sub fires and dodges after as before, and moves no faster
+	[Fact]
+	public void ARestartedOrReEnteredControllerHoldsNoShotOrDodgeBackAndRunsOnce ()
+	{
+		PlayerSub sub = Start.Game(9);
+		sub.invincibleCount = 1000;
+		Engine.Run(4f);
+		Start.Hold(KeyCode.Space, 0.1f);
+		GameManager.PlayerController.RestartController();
+		Start.Hold(KeyCode.Space, 0.2f);
+		Assert.Equal(2, PlayerManager.Stats.TorpedoShots);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Assert.False(sub.CanDodge);
+		GameManager.PlayerController.RestartController();
+		Engine.Run(5f);
+		Assert.True(sub.CanDodge);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Assert.False(sub.CanDodge);
+
+		GameManager.PlayerController.ReEnterCave();
+		Engine.Run(4f);
+		float y = sub.transform.position.y;
+		Start.Hold(KeyCode.UpArrow, 0.5f);
+		Assert.InRange(sub.transform.position.y - y, 2.5f, 3.5f);
+	}
+
 	//	Sped up threefold, the sub passes floor after floor: the next is laid ahead before the sub leaves the last
 	[Fact]
 	public void TheOceanFloorLiesUnderTheSubAllAlongTheRun ()

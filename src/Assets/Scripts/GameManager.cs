@@ -193,9 +193,6 @@ public class GameManager : MonoBehaviour
 		Camera.main.transform.position = StartingCameraPosition;
 
 		PlayerController.StopAllCoroutines();
-		//	That also stopped the fire cooldowns of the last shots: they are waited out again
-		PlayerController.gameObject.SendMessage("CheckTorpedoFire");
-		PlayerController.gameObject.SendMessage("CheckSecondaryFire");
 		PlayerController.ControllerEnabled = true;
 		PlayerController.CanShoot = true;
 		PlayerController.CanMoveDown = true;

@@ -92,6 +92,12 @@ public class SideScrollerController : MonoBehaviour {
 	
 	
 	public void ReEnterCave () {
+		//	A controller loop still running would run beside the one the entrance starts; what the stopped fire cooldowns and
+		//	animations would have set back is set back here
+		StopAllCoroutines();
+		canFireTorpedo = true;
+		canFireSecondary = true;
+		playingSpecialAnimation = false;
 		CorrectSubPosition();
 		entering = true;
 		StartCoroutine(GameEntrance());
@@ -145,7 +151,7 @@ public class SideScrollerController : MonoBehaviour {
 										}
 									}
 									lastTapTime = Time.time;
-									break;
+									continue;
 								}
 								
 								MoveUp();
@@ -211,6 +217,10 @@ public class SideScrollerController : MonoBehaviour {
 	
 	public void RestartController () {
 		StopAllCoroutines();
+		//	That also stopped any fire cooldown and dodge, hit or water ring animation before it set its flag back
+		canFireTorpedo = true;
+		canFireSecondary = true;
+		playingSpecialAnimation = false;
 		canMoveDown = true;
 		StartCoroutine(UpdateController());
 	}
