@@ -88,6 +88,29 @@ public class RunTests
 		Assert.InRange(sub.transform.position.y - y, 2.5f, 3.5f);
 	}
 
+	//	A homing shot fired level with the sub turns up to the fish ahead, past the pooled ones and one behind the sub
+	[Fact]
+	public void AHomingShotSeeksTheFishAheadPastOnesThatAreNot ()
+	{
+		PlayerSub sub = Start.Game(9);
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		Enemy[] fish = new Enemy[2];
+		for(int i = 0; i < 2; i++)
+		{
+			fish[i] = GameObjectPools.instance.CreateEnemy("Turtle").GetComponent<Enemy>();
+			fish[i].gameObject.SetActiveRecursively(true);
+			fish[i].transform.position = sub.transform.position + new Vector3(0f, 7f, i == 0 ? -5f : 15f);
+		}
+		GameObject shot = GameObjectPools.instance.CreateProjectile("HomingShot");
+		shot.transform.position = sub.transform.position + Vector3.forward;
+		shot.GetComponent<Projectile>().Direction = Vector3.forward;
+		shot.SetActiveRecursively(true);
+		ProjectileManager.Projectiles.Add(shot.GetComponent<Projectile>());
+		Engine.Run(2f);
+		Assert.True(fish[1].currentHealthPoints < fish[1].startingHealthPoints || !fish[1].gameObject.active);
+	}
+
 	//	Sped up threefold, the sub passes floor after floor: the next is laid ahead before the sub leaves the last
 	[Fact]
 	public void TheOceanFloorLiesUnderTheSubAllAlongTheRun ()

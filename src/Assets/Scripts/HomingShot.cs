@@ -38,7 +38,15 @@ public class HomingShot : Projectile {
 		{
 			if(target == null || !target.active)
 			{
-				target = GameObject.FindGameObjectWithTag("Enemy");
+				//	The first enemy alive and ahead, past any that is not
+				foreach(GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+				{
+					target = enemy;
+					if(IsValidTarget())
+					{
+						break;
+					}
+				}
 				if(!IsValidTarget())
 				{
 					target = null;
