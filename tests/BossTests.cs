@@ -114,6 +114,9 @@ public class BossTests
 		Assert.True(reward.active);
 		Assert.Equal(15, reward.GetComponentsInChildren<SingleShell>().Length);
 		Assert.Equal(1, GameManager.PowerupsAlive);
+		//	the next warning comes 15 seconds before the grown boss time
+		Assert.False(Fight(() => spawner.bossEncounterWarning.active, 8.5f));
+		Assert.True(Fight(() => spawner.bossEncounterWarning.active, 1f));
 
 		//	spawning and props resume
 		Assert.True(Fight(() => GameManager.EnemiesAlive > 0, 15f));

@@ -226,6 +226,19 @@ public class RunTests
 		Assert.InRange(spawned, 10, 14);
 		Engine.Run(5.5f);
 		Assert.True(SpawnPowerups.Instance.largeShellReward.active);
+
+		//	played again while the next swarm waits, ten more defeats bring it
+		GameManager.PlayerCharacter.invincibleCount = 0;
+		GameManager.PlayerCharacter.Damage(10, 11);
+		Engine.Run(4f);
+		GameManager.Instance.RespawnPlayer();
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		for(int i = 0; i < 10; i++)
+		{
+			PlayerManager.Stats.DefeatedEnemy(8, "Mine");
+		}
+		Assert.True(EnemySpawnManager.Instance.SwarmIncoming);
 	}
 
 	[Fact]

@@ -197,6 +197,7 @@ public class EnemySpawnManager : MonoBehaviour
 		waitingForBossSpawn = false;
 		swarmIncoming = false;
 		swarming = false;
+		swarmReady = true;
 
 		cameraAdvance.pushAmount = previousCameraPush;
 		bossCharacter = null;
@@ -235,9 +236,10 @@ public class EnemySpawnManager : MonoBehaviour
 		cameraAdvance.ReAdvance();
 	}
 	
+	//	One warning for each boss, its time before the boss battle; the end of a battle starts the next
 	IEnumerator WarnPlayerOfBoss()
 	{
-		while(!GameManager.PlayerCharacter.isDead)
+		if(!GameManager.PlayerCharacter.isDead)
 		{
 			 yield return new WaitForSeconds(timeBeforeBossWarning);
 			
@@ -279,6 +281,8 @@ public class EnemySpawnManager : MonoBehaviour
 					timeBetweenBossBattle *= 1.5f;
 
 					StartCoroutine(UpdateGameBoss());
+					timeBeforeBossWarning = timeBetweenBossBattle - 15.0f;
+					StartCoroutine(WarnPlayerOfBoss());
 					SpawnPowerups.Instance.SpawnPlayerReward(0);
 				 PropManager.instance.RestartPropSpawns();
 					bossesDefeated++;
@@ -529,7 +533,7 @@ public class EnemySpawnManager : MonoBehaviour
 
 				if(timeBetweenFormationSpawn > 5.0f)
 				{
-					timeBetweenFormationSpawn -= difficultyIncreasePercentage;
+					timeBetweenFormationSpawn -= (timeBetweenFormationSpawn) * difficultyIncreasePercentage;
 				}
 
 				SpawnPowerups.Instance.timeBetweenPowerupSpawns += SpawnPowerups.Instance.timeBetweenPowerupSpawns * difficultyIncreasePercentage;
