@@ -151,7 +151,7 @@ public class SpawnPowerups : MonoBehaviour
                 {
                     int randomDecider = Random.Range(0, 100);
                   
-                    if (randomDecider <= percentageToLevelThreeUpgrade)
+                    if (randomDecider < percentageToLevelThreeUpgrade)
                     {
                         SpawnPlayerReward(1);
                     }
@@ -179,7 +179,8 @@ public class SpawnPowerups : MonoBehaviour
         
         int randomPowerup = GenerateNewPowerupIndex();
 
-        while (lastPowerupIndex == randomPowerup)
+        //a powerup that holds all the weight comes again, as no other can
+        while (lastPowerupIndex == randomPowerup && spawnablePowerups[randomPowerup].spawnWeight < totalWeight)
         {
             randomPowerup = GenerateNewPowerupIndex();
         }

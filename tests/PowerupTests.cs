@@ -109,6 +109,43 @@ public class PowerupTests
 		Assert.All(new GameObject[] { alive, next }, pickup => Assert.True(pickup.name.StartsWith("LevelUp") || pickup.name.StartsWith("ShellMagnet")));
 	}
 
+	//	Only the shell magnet weighs anything: it comes again after itself
+	[Fact]
+	public void APickupThatHoldsAllTheWeightComesAgain ()
+	{
+		Start.Game(11, () =>
+		{
+			foreach(SpawnableObject spawnable in SpawnPowerups.Instance.spawnablePowerups)
+			{
+				spawnable.spawnWeight = spawnable.name.StartsWith("ShellMagnet") ? 1f : 0f;
+			}
+		});
+		SpawnPowerups spawner = SpawnPowerups.Instance;
+		GameObject alive = Next(spawner, 17f);
+		alive.GetComponent<Powerup>().ResetPowerup();
+		Assert.Same(alive, Next(spawner, 17f));
+	}
+
+	//	A second shell magnet taken while the first works: the shells keep coming until the second's time is up
+	[Fact]
+	public void ASecondShellMagnetLastsItsWholeTime ()
+	{
+		PlayerSub sub = Start.Game(11);
+		SpawnPowerups spawner = SpawnPowerups.Instance;
+		spawner.StopAllCoroutines();
+		GameObject magnet = spawner.PowerupInstances[4];
+		float duration = magnet.GetComponent<Powerup>().duration + sub.powerupDurationBonus;
+		for(int i = 0; i < 2; i++)
+		{
+			Spawn(magnet, sub.transform.position + Vector3.forward);
+			Touch(sub.transform.position);
+			Start.Frames(duration / 2f);
+		}
+		Assert.True(GameManager.MoveShellsTowardsPlayer);
+		Start.Frames(duration / 2f);
+		Assert.False(GameManager.MoveShellsTowardsPlayer);
+	}
+
 	[Fact]
 	public void TheJellyfishCountsOffOnceByAndShotLeavesItsPowerup ()
 	{

@@ -36,6 +36,9 @@ public class Powerup : SpawnableObject
 	const int ringProjectiles = 8;
 	const float timeBetweenRings = 1f;
 	
+	// when the last of the shell magnets picked up ends: one that ends before it leaves the shells to that one
+	static float magnetEndTime;
+	
 	void Awake()
 	{
 		SetReferences();
@@ -172,7 +175,12 @@ public class Powerup : SpawnableObject
 	IEnumerator AttractShells(float magnetDuration)
 	{
 		GameManager.MoveShellsTowardsPlayer = true;
+		magnetEndTime = Mathf.Max(magnetEndTime, Time.time + magnetDuration);
 		yield return new WaitForSeconds(magnetDuration);
+		if(Time.time < magnetEndTime)
+		{
+			yield break;
+		}
 		GameManager.MoveShellsTowardsPlayer = false;
 		
 		if(!GameManager.PlayerCharacter.isDead)
