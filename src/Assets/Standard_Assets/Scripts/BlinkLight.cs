@@ -31,7 +31,7 @@ public class BlinkLight : MonoBehaviour
 				yield return new WaitForSeconds(timeOff);
 			}
 			
-			flashLight.enabled = on;
+			flashLight.enabled = !on;
 			on = !on;
 		}	
 	}
