@@ -59,6 +59,74 @@ public class RunTests
 		Assert.Single(Object.FindObjectsOfType<Harpoon>());
 	}
 
+	//	The tutorial's end restarts the controller and the intro's death has the sub enter again, each while it runs:
+	//	right after a shot or in a dodge, the sub fires and dodges after as before, and moves no faster
+	[Fact]
+	public void ARestartedOrReEnteredControllerHoldsNoShotOrDodgeBackAndRunsOnce ()
+	{
+		PlayerSub sub = Start.Game(9);
+		sub.invincibleCount = 1000;
+		Engine.Run(4f);
+		Start.Hold(KeyCode.Space, 0.1f);
+		GameManager.PlayerController.RestartController();
+		Start.Hold(KeyCode.Space, 0.2f);
+		Assert.Equal(2, PlayerManager.Stats.TorpedoShots);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Assert.False(sub.CanDodge);
+		GameManager.PlayerController.RestartController();
+		Engine.Run(5f);
+		Assert.True(sub.CanDodge);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Start.Hold(KeyCode.UpArrow, 0.05f);
+		Assert.False(sub.CanDodge);
+
+		GameManager.PlayerController.ReEnterCave();
+		Engine.Run(4f);
+		float y = sub.transform.position.y;
+		Start.Hold(KeyCode.UpArrow, 0.5f);
+		Assert.InRange(sub.transform.position.y - y, 2.5f, 3.5f);
+	}
+
+	//	A homing shot fired level with the sub turns up to the fish ahead, past the pooled ones and one behind the sub
+	[Fact]
+	public void AHomingShotSeeksTheFishAheadPastOnesThatAreNot ()
+	{
+		PlayerSub sub = Start.Game(9);
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		Enemy[] fish = new Enemy[2];
+		for(int i = 0; i < 2; i++)
+		{
+			fish[i] = GameObjectPools.instance.CreateEnemy("Turtle").GetComponent<Enemy>();
+			fish[i].gameObject.SetActiveRecursively(true);
+			fish[i].transform.position = sub.transform.position + new Vector3(0f, 7f, i == 0 ? -5f : 15f);
+		}
+		GameObject shot = GameObjectPools.instance.CreateProjectile("HomingShot");
+		shot.transform.position = sub.transform.position + Vector3.forward;
+		shot.GetComponent<Projectile>().Direction = Vector3.forward;
+		shot.SetActiveRecursively(true);
+		ProjectileManager.Projectiles.Add(shot.GetComponent<Projectile>());
+		Engine.Run(2f);
+		Assert.True(fish[1].currentHealthPoints < fish[1].startingHealthPoints || !fish[1].gameObject.active);
+	}
+
+	//	Sped up threefold, the sub passes floor after floor: the next is laid ahead before the sub leaves the last
+	[Fact]
+	public void TheOceanFloorLiesUnderTheSubAllAlongTheRun ()
+	{
+		PlayerSub sub = Start.Game(9);
+		sub.invincibleCount = 1000;
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		for(int i = 0; i < 90 * 60; i++)
+		{
+			sub.transform.position += new Vector3(0f, 0f, 10f / 60f);
+			Engine.Step();
+			float z = sub.transform.position.z;
+			Assert.Contains(Object.FindObjectsOfType<HeightmapGenerator>(), floor => floor.gameObject.active && floor.transform.position.z <= z && z <= floor.transform.position.z + floor.size.x);
+		}
+	}
+
 	[Fact]
 	public void TorpedoesKillEnemiesWhileEnemiesHurtTheSub ()
 	{
@@ -158,6 +226,19 @@ public class RunTests
 		Assert.InRange(spawned, 10, 14);
 		Engine.Run(5.5f);
 		Assert.True(SpawnPowerups.Instance.largeShellReward.active);
+
+		//	played again while the next swarm waits, ten more defeats bring it
+		GameManager.PlayerCharacter.invincibleCount = 0;
+		GameManager.PlayerCharacter.Damage(10, 11);
+		Engine.Run(4f);
+		GameManager.Instance.RespawnPlayer();
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		for(int i = 0; i < 10; i++)
+		{
+			PlayerManager.Stats.DefeatedEnemy(8, "Mine");
+		}
+		Assert.True(EnemySpawnManager.Instance.SwarmIncoming);
 	}
 
 	[Fact]
