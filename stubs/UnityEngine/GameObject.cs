@@ -176,7 +176,7 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in Engine.LiveObjects())
-				if (go.tag == tag)
+				if (go.tag == tag && go.active)
 					return go;
 			return null;
 		}
@@ -185,7 +185,7 @@ namespace UnityEngine
 		{
 			List<GameObject> found = new List<GameObject>();
 			foreach (GameObject go in Engine.LiveObjects())
-				if (go.tag == tag)
+				if (go.tag == tag && go.active)
 					found.Add(go);
 			return found.ToArray();
 		}
