@@ -121,6 +121,28 @@ public class BossTests
 		Assert.Empty(exceptions);
 	}
 
+	//	Paused in the middle of its charge, the Hammerhead holds still until the game resumes
+	[Fact]
+	public void APausedHammerheadChargeHoldsStill ()
+	{
+		EnemySpawnManager spawner = RunWithBossTime(16f);
+		Assert.True(Fight(() => spawner.FightingBoss && DisplayManager.Instance.bossHealthBar.gameObject.active, 60f));
+		Transform boss = Boss().transform;
+		GameManager.PlayerCharacter.invincibleCount = 1000;
+		float z = boss.position.z;
+		for(int i = 0; i < 60 * 60 && z - boss.position.z < 0.2f; i++)
+		{
+			z = boss.position.z;
+			Engine.Step();
+		}
+
+		Assert.True(z - boss.position.z >= 0.2f);
+		Object.FindObjectOfType<PauseManager>().gameObject.SendMessage("OnClick");
+		z = boss.position.z;
+		Start.Frames(1f);
+		Assert.Equal(z, boss.position.z);
+	}
+
 	[Fact]
 	public void TheBossesComeInTurnAndTheLeviathanHurtsTheSub ()
 	{

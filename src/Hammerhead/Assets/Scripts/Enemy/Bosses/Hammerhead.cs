@@ -275,9 +275,9 @@ public class Hammerhead : ProjectileEnemy, Boss {
 	private IEnumerator ChargePlayer(Vector3 chargeSpot, float speed){
 		Vector3 chargeDirection = chargeSpot - MyTransform.position;
 		chargeDirection.Normalize();
-		chargeDirection *= speed * Time.deltaTime;
+		chargeDirection *= speed;
 		while(GameManager.PlayerTransform.position.z - MyTransform.position.z < 15){
-			MyTransform.position += chargeDirection;
+			MyTransform.position += chargeDirection * Time.deltaTime;
 			yield return null;
 		}
 		rightHeadlight.enabled = false;
