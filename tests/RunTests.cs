@@ -126,6 +126,26 @@ public class RunTests
 		}
 	}
 
+	//	A blowfish that came near the sub and threw its spikes throws them again each time it comes out of the pool
+	[Fact]
+	public void APooledBlowFishThrowsItsSpikesAgain ()
+	{
+		PlayerSub sub = Start.Game(9);
+		sub.invincibleCount = 1000;
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		for(int i = 0; i < 2; i++)
+		{
+			GameObject blowFish = GameObjectPools.instance.CreateEnemy("BlowFish");
+			blowFish.SetActiveRecursively(true);
+			blowFish.transform.position = sub.transform.position + new Vector3(0f, 0f, 20f);
+			Spike[] before = Object.FindObjectsOfType<Spike>();
+			Engine.Run(2.5f);
+			Assert.NotEmpty(Object.FindObjectsOfType<Spike>().Except(before));
+			blowFish.GetComponent<Enemy>().ResetEnemy();
+		}
+	}
+
 	//	Ten Mines defeated by the sub bring their swarm
 	[Fact]
 	public void TenDefeatsOfOneKindBringItsSwarmThenAShellReward ()

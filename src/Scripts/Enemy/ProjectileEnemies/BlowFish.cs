@@ -39,6 +39,7 @@ public class BlowFish : ProjectileEnemy
         {
             PrepareEnemyForGame();
             formLevel = 1;
+            exploded = false;
             StartCoroutine(CheckRotation());
             StartCoroutine(CheckPlayerDistance());
             MyAnimation.Play("basic_swimstraight");
