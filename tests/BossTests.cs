@@ -143,6 +143,26 @@ public class BossTests
 		Assert.Equal(z, boss.position.z);
 	}
 
+	//	The sub defeated while the Leviathan calls its fish, and a new run: the Leviathan attacks again when it next comes
+	//	(its only pooled copy; no boss fight stops the camera here, so its clips tell its attacks)
+	[Fact]
+	public void ALeviathanPutBackWhileSummoningAttacksAgain ()
+	{
+		RunWithBossTime(1000f);
+		PlayerSub sub = GameManager.PlayerCharacter;
+		GameObject leviathan = GameObjectPools.instance.CreateEnemy("Leviathan");
+		leviathan.SetActiveRecursively(true);
+		Assert.True(Fight(() => leviathan.layer == 22, 90f));
+		sub.invincibleCount = 0;
+		sub.Damage(sub.currentHealthPoints, 12);
+		Start.Frames(3f);
+		GameManager.Instance.RespawnPlayer();
+		Start.Frames(4f);
+
+		GameObjectPools.instance.CreateEnemy("Leviathan").SetActiveRecursively(true);
+		Assert.True(Fight(() => new string[] { "attack1", "attack2", "attack3", "attack4", "attack5" }.Any(attack => leviathan.animation[attack].enabled), 60f));
+	}
+
 	[Fact]
 	public void TheBossesComeInTurnAndTheLeviathanHurtsTheSub ()
 	{

@@ -151,6 +151,7 @@ public class Leviathan : Enemy, Boss {
 		previousAttack = -1;
 		canAttack = false;
 		vulnerable = false;
+		summoning = false;
 
 		invincibleCount = 0;
 
