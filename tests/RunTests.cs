@@ -146,6 +146,22 @@ public class RunTests
 		}
 	}
 
+	//	An enemy that looks at the sub, once past it, turns toward the sub's heading a degree a second, not at once
+	[Fact]
+	public void AnEnemyThatLooksAtTheSubTurnsSlowlyOncePastIt ()
+	{
+		PlayerSub sub = Start.Game(9);
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		GameObject viper = GameObjectPools.instance.CreateEnemy("ViperFish");
+		viper.GetComponent<Position>().lookAtPlayer = true;
+		viper.SetActiveRecursively(true);
+		viper.transform.position = sub.transform.position + new Vector3(0f, 5f, -2f);
+		Quaternion facing = viper.transform.rotation;
+		Engine.Run(0.5f);
+		Assert.InRange(Quaternion.Angle(facing, viper.transform.rotation), 0.1f, 1f);
+	}
+
 	//	Ten Mines defeated by the sub bring their swarm
 	[Fact]
 	public void TenDefeatsOfOneKindBringItsSwarmThenAShellReward ()

@@ -39,7 +39,7 @@ public class Position : MonoBehaviour {
 	
 	
 	public void Awake () {
-		qRotation = new Quaternion(0, -90, 0, 0);
+		qRotation = Quaternion.Euler(0, -90, 0);
 		goingUpCopy = goingUp;
 		velocity = Vector3.zero;
 		character = gameObject.GetComponent<Enemy>();
