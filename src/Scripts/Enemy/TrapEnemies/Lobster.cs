@@ -61,7 +61,7 @@ public class Lobster : ProjectileEnemy
     {
         if (other.gameObject.layer == 8 || other.gameObject.layer == 9)
         {
-            GameManager.PlayerCharacter.Damage(1, CharacterNumber);
+            other.gameObject.GetComponent<Character>().Damage(1, CharacterNumber);
         }
     }
 }
