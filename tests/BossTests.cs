@@ -152,7 +152,10 @@ public class BossTests
 		PlayerSub sub = GameManager.PlayerCharacter;
 		GameObject leviathan = GameObjectPools.instance.CreateEnemy("Leviathan");
 		leviathan.SetActiveRecursively(true);
-		Assert.True(Fight(() => leviathan.layer == 22, 90f));
+		Assert.True(Fight(() => DisplayManager.Instance.bossHealthBar.gameObject.active, 30f));
+		//	its summons, as its AI starts them
+		leviathan.GetComponent<Leviathan>().AttackThree();
+		Assert.True(Fight(() => leviathan.layer == 22, 5f));
 		sub.invincibleCount = 0;
 		sub.Damage(sub.currentHealthPoints, 12);
 		Start.Frames(3f);
