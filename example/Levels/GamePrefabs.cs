@@ -276,7 +276,7 @@ public static class GamePrefabs
 		octopi.octopiDistance = 4f;
 		SeaHorseEdges seaHorses = FormationPrefab<SeaHorseEdges>(enemy("SeaHorse"), 2);
 		seaHorses.distanceFromTop = 2f;
-		seaHorses.distanceFromBottom = -2f;
+		seaHorses.distanceFromBottom = 2f;
 		seaHorses.distanceFromEdge = 6f;
 		ExplodingCircle circle = FormationPrefab<ExplodingCircle>(enemy("BlowFish"), 4);
 		circle.distanceBetweenCharacters = 3f;

@@ -63,7 +63,7 @@ public class LaserBeam : MonoBehaviour
 		void OnTriggerEnter (Collider other)
 		{
 			Character tempChar = other.gameObject.GetComponent<Character>();
-			if(tempChar != null)
+			if(tempChar != null && canHarmPlayer)
 			{
 				tempChar.Damage(1,13); //13 is the enemy id
 			}

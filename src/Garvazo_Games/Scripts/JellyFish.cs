@@ -76,8 +76,8 @@ public class JellyFish : Character
 		float startTime = Time.time;
 		while(Time.time < startTime + swimAnimationLength)
 		{
-			swimVector = Vector3.up * (swimSpeed * 1.0f -(Time.time/(startTime + swimAnimationLength)))* Time.deltaTime;
-			swimVector += Vector3.forward * (horizontalSpeed * 1.0f -(Time.time/(startTime + swimAnimationLength))) * Time.deltaTime;
+			swimVector = Vector3.up * (swimSpeed * (1.0f -(Time.time - startTime)/swimAnimationLength))* Time.deltaTime;
+			swimVector += Vector3.forward * (horizontalSpeed * (1.0f -(Time.time - startTime)/swimAnimationLength)) * Time.deltaTime;
 			MyTransform.position += swimVector;
 			yield return null;
 		}
@@ -95,6 +95,11 @@ public class JellyFish : Character
 	// get jellyfish to play hit animation(flash red, begin death animation)
 	public override void Damage (int amount, int id)
 	{
+		// already dying: its death animation is under way
+		if(isDead)
+		{
+			return;
+		}
 		base.Damage(amount, id);
 		if(!playingHitAnimation)
 		{
@@ -183,6 +188,8 @@ public class JellyFish : Character
 		MyCollider.enabled = true;
 		isDead = false;
 		currentHealthPoints = startingHealthPoints;
+		playingHitAnimation = false;
+		meshMaterial.color = originalColor;
 		StartCoroutine(CheckBehindPlayer());
 	}
 }

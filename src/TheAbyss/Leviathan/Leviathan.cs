@@ -217,7 +217,8 @@ public class Leviathan : Enemy, Boss {
 
 	IEnumerator SpawnGroup() {
 		int i = 0;
-		while(i < UnityEngine.Random.Range(5, 8)) {
+		int count = UnityEngine.Random.Range(5, 8);
+		while(i < count) {
 			StartCoroutine(CreateEnemy());
 			yield return new WaitForSeconds(1);
 			i++;
@@ -468,7 +469,7 @@ public class Leviathan : Enemy, Boss {
 			if(enemy != null) {
 				enemy.SetActiveRecursively(true);
 				enemy.transform.position = position;
-				enemy.transform.position += Vector3.up * UnityEngine.Random.Range(-1, 1);
+				enemy.transform.position += Vector3.up * UnityEngine.Random.Range(-1f, 1f);
 			}
 		}
 	}

@@ -408,7 +408,7 @@ public class Siren : ProjectileEnemy, Boss {
 			laserOne.transform.position = b;
 			laserOne.gameObject.SetActiveRecursively(true);
 			StartCoroutine(WaitBeforeNextLaser());
-		} else {
+		} else if(!isDead) {
 			if(laserTwo == null) {
 				laserTwo = GameObjectPools.instance.CreateProjectile(laserBeamName);
 			}

@@ -27,6 +27,7 @@ public class ProjectileManager : MonoBehaviour
 				else
 				{
 					Projectiles.RemoveAt(i);
+					i--;
 				}
 			}
 			

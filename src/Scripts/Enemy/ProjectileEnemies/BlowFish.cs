@@ -53,6 +53,12 @@ public class BlowFish : ProjectileEnemy
 
     public override void Damage(int amount, int id)
     {
+        //Already dying: the death animation and its handling are under way
+        if (isDead)
+        {
+            return;
+        }
+
         #region Calculate Damage
         if (invincibleCount <= 0 && !isDead)
         {

@@ -23,7 +23,7 @@ public class ExplodingCircle : Formation {
             Transform thirdChild = transform.GetChild (2);
             thirdChild.transform.position = new Vector3 (MyTransform.position.x, middle + distanceBetweenCharacters, MyTransform.position.z + distanceBetweenCharacters);
             Transform fourthChild = transform.GetChild (3);
-            fourthChild.transform.position = new Vector3(MyTransform.position.x, middle + distanceBetweenCharacters, MyTransform.position.z + distanceBetweenCharacters * 3);
+            fourthChild.transform.position = new Vector3(MyTransform.position.x, middle, MyTransform.position.z + distanceBetweenCharacters * 2);
             EnableChildrenCheck ();
         }
     }

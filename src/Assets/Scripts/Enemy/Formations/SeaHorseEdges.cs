@@ -34,7 +34,7 @@ public class SeaHorseEdges : Formation {
             CheckForSwarm ();
 
             float topEdge = SideScrollerController.topEdge - distanceFromTop;
-            float bottomEdge = SideScrollerController.bottomEdge - distanceFromBottom;
+            float bottomEdge = SideScrollerController.bottomEdge + distanceFromBottom;
             Transform seaHorse = transform.GetChild (0);
             seaHorse.transform.position = new Vector3 (MyTransform.position.x, topEdge, MyTransform.position.z);
             seaHorse = transform.GetChild (1);

@@ -34,7 +34,7 @@ public class ShellReward : Formation {
             powerup.velocity = 0.5f;
             powerup.canMove = true;
             go.transform.parent = transform;
-            offset = new Vector3 (0f, SideScrollerController.middle, Random.Range (gameObject.transform.position.z, spaceBetweenShells * numberOfColumns + 1));
+            offset = new Vector3 (0f, SideScrollerController.middle, Random.Range (0f, spaceBetweenShells * numberOfColumns + 1));
             shellPowerups.Add (new ShellRewardPowerupObject (go.GetComponent <Powerup> (), offset));
         }
     }

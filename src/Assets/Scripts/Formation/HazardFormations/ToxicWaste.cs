@@ -37,7 +37,7 @@ public class ToxicWaste : Formation
 
             childObject = transform.GetChild(3);
             childObject.transform.position =
-                new Vector3(childObject.transform.position.x, positionY + Random.Range(0, bordersOffset), MyTransform.position.z + (3 * barrelDistance));
+                new Vector3(MyTransform.position.x, positionY + Random.Range(0, bordersOffset), MyTransform.position.z + (3 * barrelDistance));
             EnableChildrenCheck();
         }
     }
