@@ -166,6 +166,29 @@ public class BossTests
 		Assert.True(Fight(() => new string[] { "attack1", "attack2", "attack3", "attack4", "attack5" }.Any(attack => leviathan.animation[attack].enabled), 60f));
 	}
 
+	//	The sub defeated in the Siren's bullet dance and played again at once: the torpedoes hurt the Siren when it next comes
+	[Fact]
+	public void ASirenPutBackInItsBulletDanceCanBeHurtAgain ()
+	{
+		RunWithBossTime(1000f);
+		PlayerSub sub = GameManager.PlayerCharacter;
+		Enemy siren = GameObjectPools.instance.CreateEnemy("Siren").GetComponent<Enemy>();
+		siren.gameObject.SetActiveRecursively(true);
+		Assert.True(Fight(() => DisplayManager.Instance.bossHealthBar.gameObject.active, 30f));
+		((Siren)siren).AttackThree();
+		sub.invincibleCount = 0;
+		sub.Damage(sub.currentHealthPoints, 13);
+		for(int i = 0; i < 3 * 60 && !DisplayManager.Instance.gameOverPanel.active; i++)
+		{
+			Engine.Step();
+		}
+		GameManager.Instance.RespawnPlayer();
+		Start.Frames(4f);
+
+		GameObjectPools.instance.CreateEnemy("Siren").SetActiveRecursively(true);
+		Assert.True(Fight(() => siren.currentHealthPoints < siren.startingHealthPoints, 30f));
+	}
+
 	[Fact]
 	public void TheBossesComeInTurnAndTheLeviathanHurtsTheSub ()
 	{

@@ -164,6 +164,7 @@ public class Siren : ProjectileEnemy, Boss {
 		stoppingPointSet = false;
 		previousAttack = -1;
 		canAttack = false;
+		gameObject.layer = 9;
 	}
 
 	///////////////////////////////////////////////////////////////////
