@@ -146,6 +146,26 @@ public class RunTests
 		}
 	}
 
+	//	A lobster shot down stays where it was, unseen, and the sub passes through it unhurt
+	[Fact]
+	public void TheSubPassesAShotDownLobsterUnhurt ()
+	{
+		PlayerSub sub = Start.Game(9);
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		Enemy lobster = GameObjectPools.instance.CreateEnemy("Lobster").GetComponent<Enemy>();
+		lobster.gameObject.SetActiveRecursively(true);
+		lobster.transform.position = sub.transform.position + new Vector3(0f, 0f, 25f);
+		sub.invincibleCount = 1000;
+		Start.Hold(KeyCode.Space, 2f);
+		Engine.Run(1.5f);
+		Assert.True(lobster.isDead);
+		sub.invincibleCount = 0;
+		Engine.Run(2f);
+		Assert.True(lobster.gameObject.active);
+		Assert.Equal(sub.startingHealthPoints, sub.currentHealthPoints);
+	}
+
 	//	An enemy that looks at the sub, once past it, turns toward the sub's heading a degree a second, not at once
 	[Fact]
 	public void AnEnemyThatLooksAtTheSubTurnsSlowlyOncePastIt ()

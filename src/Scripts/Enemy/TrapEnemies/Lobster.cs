@@ -44,6 +44,7 @@ public class Lobster : ProjectileEnemy
     //Editing the rest method to not reset the meshRenderer since it may cause troubles in multiplayer
     public IEnumerator DeathAnimationWithoutReset(float waitPeriod)
     {
+        MyCollider.enabled = false;
         yield return new WaitForSeconds(waitPeriod);
         DisplayExplosion();
         OnDefeated();
