@@ -124,6 +124,74 @@ public class BossTests
 		Assert.Empty(exceptions);
 	}
 
+	//	Paused in the middle of its charge, the Hammerhead holds still until the game resumes
+	[Fact]
+	public void APausedHammerheadChargeHoldsStill ()
+	{
+		EnemySpawnManager spawner = RunWithBossTime(16f);
+		Assert.True(Fight(() => spawner.FightingBoss && DisplayManager.Instance.bossHealthBar.gameObject.active, 60f));
+		Transform boss = Boss().transform;
+		GameManager.PlayerCharacter.invincibleCount = 1000;
+		float z = boss.position.z;
+		for(int i = 0; i < 60 * 60 && z - boss.position.z < 0.2f; i++)
+		{
+			z = boss.position.z;
+			Engine.Step();
+		}
+
+		Assert.True(z - boss.position.z >= 0.2f);
+		Object.FindObjectOfType<PauseManager>().gameObject.SendMessage("OnClick");
+		z = boss.position.z;
+		Start.Frames(1f);
+		Assert.Equal(z, boss.position.z);
+	}
+
+	//	The sub defeated while the Leviathan calls its fish, and a new run: the Leviathan attacks again when it next comes
+	//	(its only pooled copy; no boss fight stops the camera here, so its clips tell its attacks)
+	[Fact]
+	public void ALeviathanPutBackWhileSummoningAttacksAgain ()
+	{
+		RunWithBossTime(1000f);
+		PlayerSub sub = GameManager.PlayerCharacter;
+		GameObject leviathan = GameObjectPools.instance.CreateEnemy("Leviathan");
+		leviathan.SetActiveRecursively(true);
+		Assert.True(Fight(() => DisplayManager.Instance.bossHealthBar.gameObject.active, 30f));
+		//	its summons, as its AI starts them
+		leviathan.GetComponent<Leviathan>().AttackThree();
+		Assert.True(Fight(() => leviathan.layer == 22, 5f));
+		sub.invincibleCount = 0;
+		sub.Damage(sub.currentHealthPoints, 12);
+		Start.Frames(3f);
+		GameManager.Instance.RespawnPlayer();
+		Start.Frames(4f);
+
+		GameObjectPools.instance.CreateEnemy("Leviathan").SetActiveRecursively(true);
+		Assert.True(Fight(() => new string[] { "attack1", "attack2", "attack3", "attack4", "attack5" }.Any(attack => leviathan.animation[attack].enabled), 60f));
+	}
+
+	//	The sub defeated in the Siren's bullet dance and played again at once: the torpedoes hurt the Siren when it next comes
+	[Fact]
+	public void ASirenPutBackInItsBulletDanceCanBeHurtAgain ()
+	{
+		RunWithBossTime(1000f);
+		PlayerSub sub = GameManager.PlayerCharacter;
+		Enemy siren = GameObjectPools.instance.CreateEnemy("Siren").GetComponent<Enemy>();
+		siren.gameObject.SetActiveRecursively(true);
+		Assert.True(Fight(() => DisplayManager.Instance.bossHealthBar.gameObject.active, 30f));
+		((Siren)siren).AttackThree();
+		sub.invincibleCount = 0;
+		sub.Damage(sub.currentHealthPoints, 13);
+		for(int i = 0; i < 3 * 60 && !DisplayManager.Instance.gameOverPanel.active; i++)
+		{
+			Engine.Step();
+		}
+		GameManager.Instance.RespawnPlayer();
+		Start.Frames(4f);
+
+		GameObjectPools.instance.CreateEnemy("Siren").SetActiveRecursively(true);
+		Assert.True(Fight(() => siren.currentHealthPoints < siren.startingHealthPoints, 30f));
+	}
+
 	[Fact]
 	public void TheBossesComeInTurnAndTheLeviathanHurtsTheSub ()
 	{

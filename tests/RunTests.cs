@@ -194,6 +194,62 @@ public class RunTests
 		}
 	}
 
+	//	A blowfish that came near the sub and threw its spikes throws them again each time it comes out of the pool
+	[Fact]
+	public void APooledBlowFishThrowsItsSpikesAgain ()
+	{
+		PlayerSub sub = Start.Game(9);
+		sub.invincibleCount = 1000;
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		for(int i = 0; i < 2; i++)
+		{
+			GameObject blowFish = GameObjectPools.instance.CreateEnemy("BlowFish");
+			blowFish.SetActiveRecursively(true);
+			blowFish.transform.position = sub.transform.position + new Vector3(0f, 0f, 20f);
+			Spike[] before = Object.FindObjectsOfType<Spike>();
+			Engine.Run(2.5f);
+			Assert.NotEmpty(Object.FindObjectsOfType<Spike>().Except(before));
+			blowFish.GetComponent<Enemy>().ResetEnemy();
+		}
+	}
+
+	//	A lobster shot down stays where it was, unseen, and the sub passes through it unhurt
+	[Fact]
+	public void TheSubPassesAShotDownLobsterUnhurt ()
+	{
+		PlayerSub sub = Start.Game(9);
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		Enemy lobster = GameObjectPools.instance.CreateEnemy("Lobster").GetComponent<Enemy>();
+		lobster.gameObject.SetActiveRecursively(true);
+		lobster.transform.position = sub.transform.position + new Vector3(0f, 0f, 25f);
+		sub.invincibleCount = 1000;
+		Start.Hold(KeyCode.Space, 2f);
+		Engine.Run(1.5f);
+		Assert.True(lobster.isDead);
+		sub.invincibleCount = 0;
+		Engine.Run(2f);
+		Assert.True(lobster.gameObject.active);
+		Assert.Equal(sub.startingHealthPoints, sub.currentHealthPoints);
+	}
+
+	//	An enemy that looks at the sub, once past it, turns toward the sub's heading a degree a second, not at once
+	[Fact]
+	public void AnEnemyThatLooksAtTheSubTurnsSlowlyOncePastIt ()
+	{
+		PlayerSub sub = Start.Game(9);
+		EnemySpawnManager.Instance.StopAllCoroutines();
+		Engine.Run(4f);
+		GameObject viper = GameObjectPools.instance.CreateEnemy("ViperFish");
+		viper.GetComponent<Position>().lookAtPlayer = true;
+		viper.SetActiveRecursively(true);
+		viper.transform.position = sub.transform.position + new Vector3(0f, 5f, -2f);
+		Quaternion facing = viper.transform.rotation;
+		Engine.Run(0.5f);
+		Assert.InRange(Quaternion.Angle(facing, viper.transform.rotation), 0.1f, 1f);
+	}
+
 	//	Ten Mines defeated by the sub bring their swarm
 	[Fact]
 	public void TenDefeatsOfOneKindBringItsSwarmThenAShellReward ()

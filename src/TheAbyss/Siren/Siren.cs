@@ -164,6 +164,7 @@ public class Siren : ProjectileEnemy, Boss {
 		stoppingPointSet = false;
 		previousAttack = -1;
 		canAttack = false;
+		gameObject.layer = 9;
 	}
 
 	///////////////////////////////////////////////////////////////////
@@ -408,7 +409,7 @@ public class Siren : ProjectileEnemy, Boss {
 			laserOne.transform.position = b;
 			laserOne.gameObject.SetActiveRecursively(true);
 			StartCoroutine(WaitBeforeNextLaser());
-		} else {
+		} else if(!isDead) {
 			if(laserTwo == null) {
 				laserTwo = GameObjectPools.instance.CreateProjectile(laserBeamName);
 			}

@@ -39,6 +39,7 @@ public class BlowFish : ProjectileEnemy
         {
             PrepareEnemyForGame();
             formLevel = 1;
+            exploded = false;
             StartCoroutine(CheckRotation());
             StartCoroutine(CheckPlayerDistance());
             MyAnimation.Play("basic_swimstraight");
@@ -52,6 +53,12 @@ public class BlowFish : ProjectileEnemy
 
     public override void Damage(int amount, int id)
     {
+        //Already dying: the death animation and its handling are under way
+        if (isDead)
+        {
+            return;
+        }
+
         #region Calculate Damage
         if (invincibleCount <= 0 && !isDead)
         {

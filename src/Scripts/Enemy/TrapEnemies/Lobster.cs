@@ -44,6 +44,7 @@ public class Lobster : ProjectileEnemy
     //Editing the rest method to not reset the meshRenderer since it may cause troubles in multiplayer
     public IEnumerator DeathAnimationWithoutReset(float waitPeriod)
     {
+        MyCollider.enabled = false;
         yield return new WaitForSeconds(waitPeriod);
         DisplayExplosion();
         OnDefeated();
@@ -61,7 +62,7 @@ public class Lobster : ProjectileEnemy
     {
         if (other.gameObject.layer == 8 || other.gameObject.layer == 9)
         {
-            GameManager.PlayerCharacter.Damage(1, CharacterNumber);
+            other.gameObject.GetComponent<Character>().Damage(1, CharacterNumber);
         }
     }
 }
