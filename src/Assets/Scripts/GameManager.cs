@@ -192,7 +192,6 @@ public class GameManager : MonoBehaviour
 		PlayerTransform.position = StartingSubPosition;
 		Camera.main.transform.position = StartingCameraPosition;
 
-		PlayerController.StopAllCoroutines();
 		PlayerController.ControllerEnabled = true;
 		PlayerController.CanShoot = true;
 		PlayerController.CanMoveDown = true;
