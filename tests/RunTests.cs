@@ -14,6 +14,15 @@ public class RunTests
 			float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture))).ToArray();
 	}
 
+	//	An enemy from the pool, brought out at this distance from the sub
+	private static Enemy Ahead (string name, Vector3 offset)
+	{
+		Enemy enemy = GameObjectPools.instance.CreateEnemy(name).GetComponent<Enemy>();
+		enemy.gameObject.SetActiveRecursively(true);
+		enemy.transform.position = GameManager.PlayerTransform.position + offset;
+		return enemy;
+	}
+
 	[Fact]
 	public void TheSubEntersMovesFiresAndDodgesWithTheHudShowing ()
 	{
@@ -98,9 +107,7 @@ public class RunTests
 		Enemy[] fish = new Enemy[2];
 		for(int i = 0; i < 2; i++)
 		{
-			fish[i] = GameObjectPools.instance.CreateEnemy("Turtle").GetComponent<Enemy>();
-			fish[i].gameObject.SetActiveRecursively(true);
-			fish[i].transform.position = sub.transform.position + new Vector3(0f, 7f, i == 0 ? -5f : 15f);
+			fish[i] = Ahead("Turtle", new Vector3(0f, 7f, i == 0 ? -5f : 15f));
 		}
 		GameObject shot = GameObjectPools.instance.CreateProjectile("HomingShot");
 		shot.transform.position = sub.transform.position + Vector3.forward;
@@ -149,9 +156,7 @@ public class RunTests
 		int defeated = PlayerManager.Stats.EnemyDefeatedDictionary[7];
 		//	its aim is a little random
 		Random.seed = 9;
-		Enemy seaHorse = GameObjectPools.instance.CreateEnemy("SeaHorse").GetComponent<Enemy>();
-		seaHorse.gameObject.SetActiveRecursively(true);
-		seaHorse.transform.position = sub.transform.position + new Vector3(0f, 0f, 30f);
+		Enemy seaHorse = Ahead("SeaHorse", new Vector3(0f, 0f, 30f));
 		Engine.Run(4.5f);
 		Assert.Equal(2, sub.currentHealthPoints);
 		Assert.Equal(7, sub.LastHitID);
@@ -182,9 +187,7 @@ public class RunTests
 		sub.invincibleCount = 1000;
 		foreach(string name in new string[] { "Mine", "BlowFish" })
 		{
-			Enemy enemy = GameObjectPools.instance.CreateEnemy(name).GetComponent<Enemy>();
-			enemy.gameObject.SetActiveRecursively(true);
-			enemy.transform.position = sub.transform.position + new Vector3(0f, 0f, 20f);
+			Enemy enemy = Ahead(name, new Vector3(0f, 0f, 20f));
 			Start.Hold(KeyCode.Space, 2f);
 			Engine.Run(2f);
 			Assert.False(enemy.gameObject.active);
@@ -204,13 +207,11 @@ public class RunTests
 		Engine.Run(4f);
 		for(int i = 0; i < 2; i++)
 		{
-			GameObject blowFish = GameObjectPools.instance.CreateEnemy("BlowFish");
-			blowFish.SetActiveRecursively(true);
-			blowFish.transform.position = sub.transform.position + new Vector3(0f, 0f, 20f);
+			Enemy blowFish = Ahead("BlowFish", new Vector3(0f, 0f, 20f));
 			Spike[] before = Object.FindObjectsOfType<Spike>();
 			Engine.Run(2.5f);
 			Assert.NotEmpty(Object.FindObjectsOfType<Spike>().Except(before));
-			blowFish.GetComponent<Enemy>().ResetEnemy();
+			blowFish.ResetEnemy();
 		}
 	}
 
@@ -221,9 +222,7 @@ public class RunTests
 		PlayerSub sub = Start.Game(9);
 		EnemySpawnManager.Instance.StopAllCoroutines();
 		Engine.Run(4f);
-		Enemy lobster = GameObjectPools.instance.CreateEnemy("Lobster").GetComponent<Enemy>();
-		lobster.gameObject.SetActiveRecursively(true);
-		lobster.transform.position = sub.transform.position + new Vector3(0f, 0f, 25f);
+		Enemy lobster = Ahead("Lobster", new Vector3(0f, 0f, 25f));
 		sub.invincibleCount = 1000;
 		Start.Hold(KeyCode.Space, 2f);
 		Engine.Run(1.5f);
