@@ -184,7 +184,7 @@ public class DisplayManager : MonoBehaviour {
 		var startTime = Time.time;
 		while(Time.time < startTime + timeSpecialLabelVisibile) 
 		{
-			specialShellLabel.transform.transform.position += Vector3.up * specialLabelSpeed * Time.deltaTime;
+			specialShellLabel.transform.position += Vector3.up * specialLabelSpeed * Time.deltaTime;
 			yield return null;
 		}
 		specialShellLabel.gameObject.active = false;
