@@ -416,8 +416,8 @@ public class SideScrollerController : MonoBehaviour {
 	}
 	
 	private void CorrectSubPosition () {
-		float z = transform.position.x;
-		Vector3 newPos = new Vector3(z, bottomEdge + Mathf.Abs(topEdge - bottomEdge)/2 - 1.0f, leftEdge + GameManager.PlayerCharacter.subDistanceFromEdge);
+		float x = transform.position.x;
+		Vector3 newPos = new Vector3(x, bottomEdge + Mathf.Abs(topEdge - bottomEdge)/2 - 1.0f, leftEdge + GameManager.PlayerCharacter.subDistanceFromEdge);
 		transform.position = newPos;
 	}
 }
