@@ -453,8 +453,8 @@ public class EnemySpawnManager : MonoBehaviour
 	void SpawnFormation(int index)
 	{
 		float x = 2.0f;
-		float y = SideScrollerController.distanceToSpawnEnemies + 10.0f + GameManager.PlayerTransform.position.z;
-		Vector3 spawnPosition = new Vector3(x, SideScrollerController.middle, y);
+		float z = SideScrollerController.distanceToSpawnEnemies + 10.0f + GameManager.PlayerTransform.position.z;
+		Vector3 spawnPosition = new Vector3(x, SideScrollerController.middle, z);
 		
 		GameObject newEnemy = GameObjectPools.instance.CreateFormation(GameObjectPools.instance.FormationNames[index]);
 		
