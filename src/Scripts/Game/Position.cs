@@ -174,9 +174,9 @@ public class Position : MonoBehaviour {
 		return Vector3.zero;
 	}
 	
-	private Vector3 SteeringSeek(Vector3 playerPosition, Vector3 target) {
+	private Vector3 SteeringSeek(Vector3 currentPosition, Vector3 target) {
 		
-		Vector3 distance = target - playerPosition;
+		Vector3 distance = target - currentPosition;
 		float distanceSquared = distance.sqrMagnitude;
 		if(distanceSquared > 0) {
 			distance.Normalize();
@@ -254,8 +254,8 @@ public class Position : MonoBehaviour {
 		
 	}
 	
-	private Vector3 SteeringFlee(Vector3 playerPosition, Vector3 target) {
-		Vector3 distance = playerPosition - target;
+	private Vector3 SteeringFlee(Vector3 currentPosition, Vector3 target) {
+		Vector3 distance = currentPosition - target;
 		float distanceSquared = distance.sqrMagnitude;
 		if(distanceSquared > 0) {
 			distance.Normalize();
