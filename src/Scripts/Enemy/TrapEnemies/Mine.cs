@@ -20,10 +20,10 @@ public class Mine : MonoBehaviour
         }
         else if (other.gameObject.layer == 9)
         {
-            Enemy playerScript = other.gameObject.GetComponent<Enemy>();
-            if (playerScript != null && playerScript.CharacterNumber != creatorId)
+            Enemy enemyScript = other.gameObject.GetComponent<Enemy>();
+            if (enemyScript != null && enemyScript.CharacterNumber != creatorId)
             {
-                playerScript.Damage(1, creatorId);
+                enemyScript.Damage(1, creatorId);
             }
         }
 	}
