@@ -42,16 +42,16 @@ public class BombMine : Enemy
         }
         else if (other.gameObject.layer == 9)
         {
-            Character player = other.gameObject.GetComponent<Character>();
+            Character otherCharacter = other.gameObject.GetComponent<Character>();
 
-            if (player == null)
+            if (otherCharacter == null)
             {
-                player = other.gameObject.transform.root.GetComponent<Character>();
+                otherCharacter = other.gameObject.transform.root.GetComponent<Character>();
             }
 
-            if (player != null)
+            if (otherCharacter != null)
             {
-                player.Damage(1, CharacterNumber);
+                otherCharacter.Damage(1, CharacterNumber);
             }
         }
 
