@@ -96,9 +96,7 @@ public class TapToContinueScreen : MonoBehaviour
     
     public static bool CanMoveDisplaySub()
     {
-         bool boolTest = true;
- 
-         return(!displayingSplashScreen && wasDisplayed == boolTest);//if we have not yet seen the story and screen is not yet displayed we cannot move!
+         return(!displayingSplashScreen && wasDisplayed);//if we have not yet seen the story and screen is not yet displayed we cannot move!
 
     }
 
