@@ -84,8 +84,7 @@ public class AchievementManager : MonoBehaviour
 	{
 		ach.unlocked = true;
 		
-		DateTime now = DateTime.Today;
-		ach.dateEarned = now.ToShortDateString();
+		ach.dateEarned = DateTime.Today.ToShortDateString();
 
 		// outside a run (a save loading in the menu) there is no sub to collect the reward
 		if(GameManager.PlayerCharacter != null)
