@@ -162,7 +162,7 @@ public class AchievementManager : MonoBehaviour
 		}
 		
 		// set the progress of the lazy nuke to be the count of number of achievements unlocked
-		SetProgressToAchievement("LazyNuke" ,(float)unlockedAchievements);
+		SetProgressToAchievement("LazyNuke" ,unlockedAchievements);
 	}
 	
 	public Achievement GetAchievement(string achievementKey)
