@@ -7,7 +7,7 @@ public class PlayerSupport : ProjectileEnemy
 	
 	// time player is supported for
 	public float timeToLive;
-	// time until player is destroyed after leaving
+	// time until the support is destroyed after leaving
 	public float destroyDelay;
 	public float playerYDistance;
 	public Transform gunTransform;
