@@ -84,8 +84,7 @@ public class AchievementManager : MonoBehaviour
 	{
 		ach.unlocked = true;
 		
-		DateTime now = DateTime.Today;
-		ach.dateEarned = now.ToShortDateString();
+		ach.dateEarned = DateTime.Today.ToShortDateString();
 
 		// outside a run (a save loading in the menu) there is no sub to collect the reward
 		if(GameManager.PlayerCharacter != null)
@@ -163,7 +162,7 @@ public class AchievementManager : MonoBehaviour
 		}
 		
 		// set the progress of the lazy nuke to be the count of number of achievements unlocked
-		SetProgressToAchievement("LazyNuke" ,(float)unlockedAchievements);
+		SetProgressToAchievement("LazyNuke" ,unlockedAchievements);
 	}
 	
 	public Achievement GetAchievement(string achievementKey)
