@@ -17,12 +17,12 @@ public class HighMineField : Formation {
             CheckForSwarm ();
 
             float topEdge = SideScrollerController.topEdge;
-            Transform fish = transform.GetChild (0);
-            fish.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z);
-            fish = transform.GetChild (1);
-            fish.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z + mineDistance);
-            fish = transform.GetChild (2);
-            fish.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z + mineDistance * 2);
+            Transform mine = transform.GetChild (0);
+            mine.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z);
+            mine = transform.GetChild (1);
+            mine.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z + mineDistance);
+            mine = transform.GetChild (2);
+            mine.transform.position = new Vector3 (MyTransform.position.x, topEdge + bordersOffset, transform.position.z + mineDistance * 2);
             EnableChildrenCheck ();
         }
     }
