@@ -24,28 +24,28 @@ public class VerticalVipers : Formation
         {
             CheckForSwarm();
 
-            float paramUp = SideScrollerController.topEdge - boundsOffset;
-            float paramDown = SideScrollerController.bottomEdge + boundsOffset;
+            float topY = SideScrollerController.topEdge - boundsOffset;
+            float bottomY = SideScrollerController.bottomEdge + boundsOffset;
 
             Transform childObject = transform.GetChild(0);
 
             childObject.transform.position =
-                new Vector3(MyTransform.position.x, paramUp, MyTransform.position.z);
+                new Vector3(MyTransform.position.x, topY, MyTransform.position.z);
 
 
             childObject = transform.GetChild(1);
             childObject.transform.position =
-                            new Vector3(MyTransform.position.x, paramDown, MyTransform.position.z - 1);
+                            new Vector3(MyTransform.position.x, bottomY, MyTransform.position.z - 1);
 
 
             childObject = transform.GetChild(2);
             childObject.transform.position =
-                            new Vector3(MyTransform.position.x, paramUp + spaceInBetween, MyTransform.position.z - 2);
+                            new Vector3(MyTransform.position.x, topY + spaceInBetween, MyTransform.position.z - 2);
 
 
             childObject = transform.GetChild(3);
             childObject.transform.position =
-                            new Vector3(MyTransform.position.x, paramDown - spaceInBetween, MyTransform.position.z - 3);
+                            new Vector3(MyTransform.position.x, bottomY - spaceInBetween, MyTransform.position.z - 3);
 
 
             EnableChildrenCheck();
