@@ -115,27 +115,27 @@ public class Enemy : Character {
     /// Places the enemy in one of many possible prefered positions
     /// </summary>
     public void PlaceEnemy () {
-        float position = 2f;
+        float xPosition = 2f;
         float zPosition = SideScrollerController.distanceToSpawnEnemies + 5f + GameManager.PlayerTransform.position.z;
         
         switch (spawnPosition) {
         case PreferredSpawnPosition.Above:
-            MyTransform.position = new Vector3 (position, SideScrollerController.topEdge - 5f, zPosition);
+            MyTransform.position = new Vector3 (xPosition, SideScrollerController.topEdge - 5f, zPosition);
             break;
         case PreferredSpawnPosition.Floor:
-            MyTransform.position = new Vector3 (position, SideScrollerController.bottomEdge - 1.8f, zPosition);
+            MyTransform.position = new Vector3 (xPosition, SideScrollerController.bottomEdge - 1.8f, zPosition);
             break;
         case PreferredSpawnPosition.Middle:
             MyTransform.position = new Vector3 (2f, SideScrollerController.middle, zPosition);
             break;
         case PreferredSpawnPosition.LowerHalf:
-            MyTransform.position = new Vector3 (position, Random.Range (SideScrollerController.bottomEdge, SideScrollerController.middle), zPosition);
+            MyTransform.position = new Vector3 (xPosition, Random.Range (SideScrollerController.bottomEdge, SideScrollerController.middle), zPosition);
             break;
         case PreferredSpawnPosition.UpperHalf:
-            MyTransform.position = new Vector3 (position, Random.Range (SideScrollerController.middle, SideScrollerController.topEdge), zPosition);
+            MyTransform.position = new Vector3 (xPosition, Random.Range (SideScrollerController.middle, SideScrollerController.topEdge), zPosition);
             break;
         case PreferredSpawnPosition.Anywhere:
-            MyTransform.position = new Vector3 (position, Random.Range (SideScrollerController.bottomEdge, SideScrollerController.topEdge), zPosition);
+            MyTransform.position = new Vector3 (xPosition, Random.Range (SideScrollerController.bottomEdge, SideScrollerController.topEdge), zPosition);
             break;
         }
     }
