@@ -65,8 +65,8 @@ public struct ShellRewardObject {
     private SingleShell rewardObject;
     private Vector3 positionOffset;
 
-    public ShellRewardObject (SingleShell go, Vector3 offset) { 
-        rewardObject = go;
+    public ShellRewardObject (SingleShell shell, Vector3 offset) { 
+        rewardObject = shell;
         positionOffset = offset;
     }
 
@@ -85,8 +85,8 @@ public struct ShellRewardPowerupObject {
     private Powerup rewardObject;
     private Vector3 positionOffset;
 
-    public ShellRewardPowerupObject (Powerup go, Vector3 offset) { 
-        rewardObject = go;
+    public ShellRewardPowerupObject (Powerup powerup, Vector3 offset) { 
+        rewardObject = powerup;
         positionOffset = offset;
     }
 
