@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-//	Job 19: badge progress, unlocks, rewards, the popup queue and loading back
+//	Badge progress, unlocks, rewards, the popup queue and loading back
 public class AchievementTests
 {
 	private static readonly string[] Keys = { "Shells", "HammerHead", "Torpedo", "Harpoon", "Dual", "Survive", "StarFish", "ViperFish", "Lobster", "Turtle" };

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-//	Job 7: the aquarium's subs, enemies, props, badges and story
+//	The aquarium's subs, enemies, props, badges and story
 public class AquariumTests
 {
 	private static string Card (string name, string description, string funFact, string progress)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-//	Job 14: the bosses come in turn, fight, and their defeat rewards the player
+//	The bosses come in turn, fight, and their defeat rewards the player
 public class BossTests
 {
 	private static List<string> exceptions = new List<string>();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-//	Job 13: the bonus cavern half way to the boss time
+//	The bonus cavern half way to the boss time
 public class CavernTests
 {
 	//	Frames (the start has quit), the sub's health kept up

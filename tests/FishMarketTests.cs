@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-//	Jobs 5 and 6: the fish market, and what its items change in the runs that follow
+//	The fish market, and what its items change in the runs that follow
 public class FishMarketTests
 {
 	public const string Menu = "load \"Start Menu Paid\"\nwait 3\nclick StoryScreen\nwait 1\n";

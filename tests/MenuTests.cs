@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-//	Jobs 1-4 and 8: splash, beta gate, story screen, sub selection, options, credits and quit
+//	Splash, beta gate, story screen, sub selection, options, credits and quit
 public class MenuTests
 {
 	private const string Menu = "load \"Start Menu Paid\"\nwait 1\n";

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-//	Job 11: the pickups, the rewards and the shells
+//	The pickups, the rewards and the shells
 public class PowerupTests
 {
 	private static GameObject Alive (SpawnPowerups spawner)

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-//	Jobs 9, 10, 12 and 15: a run, enemies, swarms, game over
+//	A run, enemies, swarms, game over
 public class RunTests
 {
 	//	The sub's height and depth along the run at each `show`

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-//	Job 18: progress survives a new start of the program through PlayerSettings.txt
+//	Progress survives a new start of the program through PlayerSettings.txt
 public class SaveLoadTests
 {
 	private static List<string> Progress ()
