@@ -165,7 +165,7 @@ public static class MenuLevel
 	private static GameObject AquariumEnemy (string characterName, int characterNumber)
 	{
 		GameObject go = new GameObject(characterName);
-		go.layer = 9;
+		go.layer = Art.Enemy;
 		Art.Mesh<SkinnedMeshRenderer>(go);
 		AquariumObject entry = go.AddComponent<AquariumObject>();
 		entry.CharacterName = characterName;
