@@ -158,7 +158,7 @@ public class BossTests
 		Assert.True(Fight(() => DisplayManager.Instance.bossHealthBar.gameObject.active, 30f));
 		//	its summons, as its AI starts them
 		leviathan.GetComponent<Leviathan>().AttackThree();
-		Assert.True(Fight(() => leviathan.layer == 22, 5f));
+		Assert.True(Fight(() => leviathan.layer == Art.Reflective, 5f));
 		sub.invincibleCount = 0;
 		sub.Damage(sub.currentHealthPoints, 12);
 		Start.Frames(3f);
