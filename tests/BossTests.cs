@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-//	Job 14: the bosses come in turn, fight, and their defeat rewards the player
+//	The bosses come in turn, fight, and their defeat rewards the player
 public class BossTests
 {
 	private static List<string> exceptions = new List<string>();
@@ -158,7 +158,7 @@ public class BossTests
 		Assert.True(Fight(() => DisplayManager.Instance.bossHealthBar.gameObject.active, 30f));
 		//	its summons, as its AI starts them
 		leviathan.GetComponent<Leviathan>().AttackThree();
-		Assert.True(Fight(() => leviathan.layer == 22, 5f));
+		Assert.True(Fight(() => leviathan.layer == Art.Reflective, 5f));
 		sub.invincibleCount = 0;
 		sub.Damage(sub.currentHealthPoints, 12);
 		Start.Frames(3f);
