@@ -178,7 +178,7 @@ public class UpgradesManager : MonoBehaviour
 		speedBuffAtSpawn = speedIncrease;
 	}
 	
-	public void HalveDodgeCooldownDivisor ()
+	public void HalveDodgeCooldown ()
 	{
 		dodgeCooldownDivisor = 2f;
 	}

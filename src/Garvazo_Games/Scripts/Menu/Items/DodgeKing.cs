@@ -7,6 +7,6 @@ public class DodgeKing : UsableItem
 {
 	public override void UseItem ()
 	{
-		PlayerManager.Upgrades.HalveDodgeCooldownDivisor();
+		PlayerManager.Upgrades.HalveDodgeCooldown();
 	}
 }
