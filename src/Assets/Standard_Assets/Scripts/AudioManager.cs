@@ -8,7 +8,7 @@ public class AudioManager : MonoBehaviour {
 	AudioSource secondSource;	
 	AudioClip nextSong;
 	
-	float timeSinceDefeated;
+	float timeOfDefeat;
 	
 	public AudioClip[] inGameSongs;
 	
@@ -70,7 +70,7 @@ public class AudioManager : MonoBehaviour {
 	{
 		if(GameManager.DisplayGameOver)
 		{			
-			timeSinceDefeated = Time.time;
+			timeOfDefeat = Time.time;
 			secondSource.clip = defeatedTheme;
 			StartCoroutine(FadeOutAudio(true));
 			secondSource.volume = 0;
@@ -118,7 +118,7 @@ public class AudioManager : MonoBehaviour {
 		
 		if(fadeInBackground)
 		{
-			if(Time.time - timeSinceDefeated < fadeLength)
+			if(Time.time - timeOfDefeat < fadeLength)
 			{
 				yield return new WaitForSeconds(fadeLength);
 			}
