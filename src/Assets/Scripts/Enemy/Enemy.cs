@@ -126,7 +126,7 @@ public class Enemy : Character {
             MyTransform.position = new Vector3 (xPosition, SideScrollerController.bottomEdge - 1.8f, zPosition);
             break;
         case PreferredSpawnPosition.Middle:
-            MyTransform.position = new Vector3 (2f, SideScrollerController.middle, zPosition);
+            MyTransform.position = new Vector3 (xPosition, SideScrollerController.middle, zPosition);
             break;
         case PreferredSpawnPosition.LowerHalf:
             MyTransform.position = new Vector3 (xPosition, Random.Range (SideScrollerController.bottomEdge, SideScrollerController.middle), zPosition);
